@@ -210,8 +210,8 @@ public class game_moveObject_part1 : MonoBehaviour
             audio_a_start_flag = false;
             motion_a_to_b_flag = false;
 
-            eyeL.GetComponent<lookAt2>().ChangeTarget(Camera.mainCamera.transform);
-            eyeR.GetComponent<lookAt2>().ChangeTarget(Camera.mainCamera.transform);
+            eyeL.GetComponent<game_lookAt2>().ChangeTarget(Camera.mainCamera.transform);
+            eyeR.GetComponent<game_lookAt2>().ChangeTarget(Camera.mainCamera.transform);
         }
         else if (game_ChikuwaCamera_part1.mainCase == 1)
         {
@@ -250,8 +250,8 @@ public class game_moveObject_part1 : MonoBehaviour
                     break;
                 }
             }
-            eyeL.GetComponent<lookAt2>().ChangeTarget(lookTarget.transform);
-            eyeR.GetComponent<lookAt2>().ChangeTarget(lookTarget.transform);
+            eyeL.GetComponent<game_lookAt2>().ChangeTarget(lookTarget.transform);
+            eyeR.GetComponent<game_lookAt2>().ChangeTarget(lookTarget.transform);
         }
 
 
