@@ -239,7 +239,7 @@ public class EatCountGUI : MonoBehaviour
 		// The playMode guard makes the time-up transition happen once. The stop sound plays once,
 		// and tenmetsuCount keeps the moment time ran out. All later result steps measure from
 		// that moment.
-		if (countDown < 0)
+		if (countDown <= 0)
 		{
 			countDown = 0;
 			if ((playMode != 3) && (playMode != 2))
