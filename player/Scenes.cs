@@ -63,10 +63,10 @@ static class Scenes
 		rb.useGravity = false;
 	}
 
-	static GameObject Eye(string name, float x)
+	static GameObject Eye(string name, float x, GameObject cam)
 	{
 		GameObject eye = Obj(name, x, 6.6f, -0.6f);
-		eye.AddComponent<game_lookAt2>();
+		eye.AddComponent<game_lookAt2>().target = cam.transform;
 		return eye;
 	}
 
@@ -83,7 +83,7 @@ static class Scenes
 		morpher.m_Meshes = Keyframes(6);
 		morpher.eye_Meshes = Keyframes(2);
 		Face("Eyes", 0, 6.6f, -0.1f).AddComponent<EyeMorpher>().m_Meshes = Keyframes(2);
-		GameObject eyeL = Eye("EyeL", -0.5f), eyeR = Eye("EyeR", 0.5f);
+		GameObject eyeL = Eye("EyeL", -0.5f, cam), eyeR = Eye("EyeR", 0.5f, cam);
 		GameObject chikuwa3, atari;
 		Treat(out chikuwa3, out atari);
 		cc.look_target = Obj("LookTarget", 0, 0, 0);
@@ -182,7 +182,7 @@ static class Scenes
 		morpher.animeS = "p1";
 		morpher.m_Meshes = Keyframes(6);
 		morpher.eye_Meshes = Keyframes(2);
-		GameObject eyeL = Eye("EyeL", -0.5f), eyeR = Eye("EyeR", 0.5f);
+		GameObject eyeL = Eye("EyeL", -0.5f, cam), eyeR = Eye("EyeR", 0.5f, cam);
 		GameObject chikuwa3, atari;
 		Treat(out chikuwa3, out atari);
 		cc.look_target = Obj("LookTarget", 0, 0, 0);
