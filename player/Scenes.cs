@@ -53,7 +53,7 @@ static class Scenes
 	// push meets MouthNear, then Mouth.
 	static void Treat(out GameObject chikuwa3, out GameObject atari)
 	{
-		chikuwa3 = Obj("chikuwa3", 0, 6, -4);
+		chikuwa3 = Obj("chikuwa3", 0, 6, -3);
 		chikuwa3.transform.rotation = Quaternion.Euler(90, 0, 0);
 		Render(chikuwa3, "chikuwa");
 		atari = Obj("chikuwa3_atari", 0, 0, 0, chikuwa3.transform);
@@ -130,8 +130,8 @@ static class Scenes
 		GameObject character = a.gameObject;
 		character.transform.rotation = Quaternion.Euler(0, 180, 0);
 		Transform spine = Obj("Spine", 0, 3, 0, character.transform).transform;
-		Transform neck = Obj("Neck", 0, 5, 0, spine).transform;
-		head = Obj("Head", 0, 6, 0, neck).transform;
+		Transform neck = Obj("Neck", 0, 2, 0, spine).transform;
+		head = Obj("Head", 0, 1, 0, neck).transform;
 		HeadLookController look = character.AddComponent<HeadLookController>();
 		look.rootNode = character.transform;
 		BendingSegment segment = new BendingSegment();
@@ -270,6 +270,7 @@ static class Scenes
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent;
 		go.transform.localPosition = new Vector3(x, y, z);
+		go.transform.localRotation = Quaternion.identity;
 		return go;
 	}
 
