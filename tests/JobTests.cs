@@ -57,15 +57,16 @@ public class JobTests
 	[Fact]
 	public void OrbitTurnsZoomsAndPansWithinLimitsAndTheHeadFollows()
 	{
-		Run run = new Run("wait 5; drag 300 500 500 500 10; wait 60; show; drag2 384 500 384 100 384 524 384 924 10; drag2 384 500 384 100 384 524 384 924 10; wait 60; show; drag2 100 500 700 500 100 600 700 600 20; wait 60; show", "--scene", "Orbit");
+		Run run = new Run("wait 5; drag 300 500 500 500 10; wait 60; show; drag2 384 500 384 100 384 524 384 924 10; drag2 384 500 384 100 384 524 384 924 10; wait 60; show", "--scene", "Orbit");
 		float[] cam = Run.Vec(run.Object("Main Camera", 0), "pos");
 		float headYaw = Run.Vec(run.Object("Head", 0), "rot")[1];
 		Assert.True(cam[0] < -5f, "one finger turns the camera");
 		Assert.InRange(headYaw, 190f, 260f);
 		float[] zoomed = Run.Vec(run.Object("Main Camera", 1), "pos");
 		Assert.Equal(40f, new UnityDistance(zoomed).From(0f, 6.45f, 0f), 1);
-		float[] panned = Run.Vec(run.Object("Main Camera", 2), "pos");
-		Assert.NotEqual(zoomed[0], panned[0]);
+		string pan = "drag2 100 500 700 500 100 600 700 600 20; ";
+		Run panned = new Run("wait 5; " + pan + pan + pan + pan + pan + "wait 60; show", "--scene", "Orbit");
+		Assert.Equal(-10f, Run.Vec(panned.Object("Main Camera"), "pos")[0]);
 	}
 
 	[Fact]

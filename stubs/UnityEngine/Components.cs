@@ -238,7 +238,6 @@ namespace UnityEngine
 		public GameObject gameObject;
 		public Transform transform { get { return gameObject.transform; } }
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
-		public Collider collider;
 	}
 
 	// Moves the bodies, then tells both objects when two spheres start or stop overlapping.
@@ -286,8 +285,8 @@ namespace UnityEngine
 
 		static void Tell(KeyValuePair<SphereCollider, SphereCollider> p, string message)
 		{
-			Engine.SendMessage(p.Key.gameObject, message, new Collision { gameObject = p.Value.gameObject, collider = p.Value });
-			Engine.SendMessage(p.Value.gameObject, message, new Collision { gameObject = p.Key.gameObject, collider = p.Key });
+			Engine.SendMessage(p.Key.gameObject, message, new Collision { gameObject = p.Value.gameObject });
+			Engine.SendMessage(p.Value.gameObject, message, new Collision { gameObject = p.Key.gameObject });
 		}
 	}
 }

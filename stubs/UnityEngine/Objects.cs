@@ -41,7 +41,6 @@ namespace UnityEngine
 		public int layer;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -183,8 +182,6 @@ namespace UnityEngine
 			v = Quaternion.Inverse(localRotation) * (v - localPosition);
 			return new Vector3(v.x / localScale.x, v.y / localScale.y, v.z / localScale.z);
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		// Rows are the local axes in world space divided by scale; the last column is the offset.
 		public Matrix4x4 worldToLocalMatrix
@@ -203,7 +200,6 @@ namespace UnityEngine
 		}
 
 		public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position, Vector3.up); }
-		public void LookAt(Transform target) { LookAt(target.position); }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
@@ -212,12 +208,12 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
 	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Method)] public sealed class SerializeField : Attribute { }
 
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 	public enum RuntimePlatform { Android = 11 }
-	public enum AudioRolloffMode { Logarithmic, Linear }
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum AudioRolloffMode { Logarithmic }
+	public enum ScaleMode { StretchToFill }
+	public enum WrapMode { }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public struct Touch
 	{
