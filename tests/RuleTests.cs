@@ -107,4 +107,22 @@ public class RuleTests
 		Run run = new Run("wait 5; " + push + push + push + "wait 60; show", "--scene", "Viewer");
 		Assert.Equal(-5f + 0f, Run.Vec(run.Object("Main Camera"), "pos")[2], 2);
 	}
+
+	[Fact]
+	public void CatchRightButtonAimsTheLauncherAndTheNextShotFollows()
+	{
+		Run run = new Run("wait 5; tap 384 672; mouse 600 200; wait 1; press 1; wait 2; release 1; wait 40; show", "--scene", "Catch");
+		string launcher = run.Object("Launcher");
+		string rot = launcher.Substring(launcher.IndexOf(" rot "));
+		Assert.NotEqual(" rot (89.98, 0.00, 0.00)", rot);
+		Assert.Contains(run.Lines, l => l.Contains("(Clone) pos ") && l.Contains(rot));
+	}
+
+	[Fact]
+	public void HeadFollowsTheCameraNoFurtherThanItsMaxBendingAngle()
+	{
+		Run run = new Run("wait 5; drag 300 500 700 500 10; wait 60; show; tap 701 35; wait 120; show", "--scene", "Orbit");
+		Assert.InRange(System.Math.Abs(Run.Vec(run.Object("Head", 0), "rot")[1] - 180f), 75f, 80f);
+		Assert.InRange(Run.Vec(run.Object("Head", 1), "rot")[1], 175f, 185f);
+	}
 }
