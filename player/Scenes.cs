@@ -277,7 +277,6 @@ static class Scenes
 	static GameObject MainCamera(float x, float y, float z)
 	{
 		GameObject cam = Obj("Main Camera", x, y, z);
-		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>();
 		return cam;
 	}

@@ -39,7 +39,6 @@ namespace UnityEngine
 		internal bool isAsset;
 		bool activeSelf = true;
 		public int layer;
-		public string tag = "Untagged";
 
 		public GameObject(string name)
 		{
