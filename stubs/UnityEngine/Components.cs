@@ -58,13 +58,8 @@ namespace UnityEngine
 	{
 		Material[] shared = new Material[0];
 		bool instanced;
-		public bool enabled = true;
 
-		public Material sharedMaterial
-		{
-			get { return shared.Length > 0 ? shared[0] : null; }
-			set { sharedMaterials = new Material[] { value }; }
-		}
+		public Material sharedMaterial { get { return shared.Length > 0 ? shared[0] : null; } }
 		public Material[] sharedMaterials
 		{
 			get { return (Material[])shared.Clone(); }
@@ -83,11 +78,7 @@ namespace UnityEngine
 				return (Material[])shared.Clone();
 			}
 		}
-		public Material material
-		{
-			get { Material[] m = materials; return m.Length > 0 ? m[0] : null; }
-			set { sharedMaterial = value; }
-		}
+		public Material material { get { Material[] m = materials; return m.Length > 0 ? m[0] : null; } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -212,7 +203,6 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public bool enabled = true;
 		public Rigidbody attachedRigidbody
 		{
 			get
@@ -258,7 +248,7 @@ namespace UnityEngine
 					go.transform.position += rb.velocity * Time.deltaTime;
 				}
 				SphereCollider c = go.GetComponent<SphereCollider>();
-				if (c != null && c.enabled) colliders.Add(c);
+				if (c != null) colliders.Add(c);
 			}
 			HashSet<KeyValuePair<SphereCollider, SphereCollider>> now = new HashSet<KeyValuePair<SphereCollider, SphereCollider>>();
 			for (int i = 0; i < colliders.Count; i++)
