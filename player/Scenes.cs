@@ -159,6 +159,7 @@ static class Scenes
 		morpher.a = a;
 		morpher.animeS = "idle";
 		morpher.animeS2 = "idle2";
+		morpher.eye_OneLoopLength = 0.2f;
 		morpher.m_Meshes = Keyframes(6);
 		morpher.eye_Meshes = Keyframes(2);
 		GameObject cursor = Obj("Cursor", 0.5f, 0.5f, 0);
@@ -247,6 +248,7 @@ static class Scenes
 		morpher.m_Meshes = Keyframes(5);
 		morpher.eye_Meshes = Keyframes(3);
 		GameObject mouth = Collider("Mouth", 0, 1.3f, 0, 1);
+		mouth.transform.rotation = Quaternion.Euler(0, 180, 0);
 		GameObject blood = Obj("Blood", 0, 1.3f, -0.5f);
 		blood.active = false;
 		mouth.AddComponent<game_EatChikuwa>().blood = blood;

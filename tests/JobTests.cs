@@ -67,8 +67,9 @@ public class JobTests
 		string pan = "drag2 100 500 700 500 100 600 700 600 20; ";
 		Run panned = new Run("wait 5; " + pan + pan + pan + pan + pan + "wait 60; show", "--scene", "Orbit");
 		Assert.Equal(-10f, Run.Vec(panned.Object("Main Camera"), "pos")[0]);
-		Run cursor = new Run("mouse 400 400; wait 2; show; press 0; wait 1; release 0; wait 1", "--scene", "Orbit");
+		Run cursor = new Run("mouse 400 400; wait 12; show; wait 60; show; press 0; wait 1; release 0; wait 1", "--scene", "Orbit");
 		Assert.EndsWith("inset 16 80 32 32 on", cursor.Object("Cursor"));
+		Assert.Equal(new float[] { 0f, 20.99f, 0f, 0f, 20.2f, 0f }, Run.Vec(cursor.Object("Face", 0), @"mesh \([^)]*\)").Concat(Run.Vec(cursor.Object("Face", 1), @"mesh \([^)]*\)")));
 		Assert.True(cursor.Has("log Locking cursor"));
 	}
 

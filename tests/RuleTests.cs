@@ -92,7 +92,7 @@ public class RuleTests
 		string steps = string.Concat(Enumerable.Range(1, 30).Select(i => "mouse " + (384 - 20 * i) + " 500; wait 1; "));
 		Run run = new Run("wait 5; tap 384 672; " + steps + "show; wait 400; show", "--scene", "Catch");
 		float x = Run.Vec(run.Object("Mouth", 0), "pos")[0];
-		Assert.InRange(x, 3f, 5f);
+		Assert.InRange(x, -5f, -3f);
 		foreach (string shot in run.Lines.Where(l => l.Contains(" object chikuwa(Clone) ") || l.Contains(" object hammer(Clone) ")))
 		{
 			float[] p = Run.Vec(shot, "pos");
