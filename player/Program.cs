@@ -60,9 +60,14 @@ static class Program
 			Up();
 			Frames(1);
 			break;
-		case "drag": Drag(new Vector2[] { P(w[1], w[2]) }, new Vector2[] { P(w[3], w[4]) }, int.Parse(w[5])); break;
+		case "drag":
+			if (w.Length < 6 || w.Length % 2 != 0) throw new FormatException();
+			Vector2[] path = new Vector2[(w.Length - 2) / 2];
+			for (int i = 0; i < path.Length; i++) path[i] = P(w[1 + 2 * i], w[2 + 2 * i]);
+			Drag(new Vector2[][] { path }, int.Parse(w[w.Length - 1]));
+			break;
 		case "drag2":
-			Drag(new Vector2[] { P(w[1], w[2]), P(w[5], w[6]) }, new Vector2[] { P(w[3], w[4]), P(w[7], w[8]) }, int.Parse(w[9]));
+			Drag(new Vector2[][] { new Vector2[] { P(w[1], w[2]), P(w[3], w[4]) }, new Vector2[] { P(w[5], w[6]), P(w[7], w[8]) } }, int.Parse(w[9]));
 			break;
 		case "fingers":
 			int k = int.Parse(w[1]);
@@ -107,17 +112,19 @@ static class Program
 		Engine.Buttons[0] = false;
 	}
 
-	static void Drag(Vector2[] from, Vector2[] to, int n)
+	// Each finger goes down at the first point of its path and moves to each next point in n frames.
+	static void Drag(Vector2[][] paths, int n)
 	{
-		Down(from[0]);
-		for (int f = 1; f < from.Length; f++) Engine.Fingers[f] = from[f];
+		Down(paths[0][0]);
+		for (int f = 1; f < paths.Length; f++) Engine.Fingers[f] = paths[f][0];
 		Frames(1);
-		for (int i = 1; i <= n; i++)
-		{
-			for (int f = 0; f < from.Length; f++) Engine.Fingers[f] = from[f] + (to[f] - from[f]) * ((float)i / n);
-			Engine.MousePosition = Engine.Fingers[0];
-			Frames(1);
-		}
+		for (int leg = 1; leg < paths[0].Length; leg++)
+			for (int i = 1; i <= n; i++)
+			{
+				for (int f = 0; f < paths.Length; f++) Engine.Fingers[f] = paths[f][leg - 1] + (paths[f][leg] - paths[f][leg - 1]) * ((float)i / n);
+				Engine.MousePosition = Engine.Fingers[0];
+				Frames(1);
+			}
 		Up();
 		Frames(1);
 	}

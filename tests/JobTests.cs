@@ -4,7 +4,8 @@ using Xunit;
 // One test a job of ../shared/JOBS.md, each through the player's scene and commands.
 public class JobTests
 {
-	const string Loop = "drag 600 300 100 300 10; drag 100 300 100 800 10; drag 100 800 600 800 10; drag 600 800 600 300 10; ";
+	// Rubbing left and right in one touch, twelve strokes of 500 pixels.
+	const string Rub = "drag 100 500 600 500 100 500 600 500 100 500 600 500 100 500 600 500 100 500 600 500 100 500 600 500 100 500 10; ";
 
 	[Fact]
 	public void SplashTouchFadesOutToTheTitle()
@@ -76,7 +77,7 @@ public class JobTests
 	[Fact]
 	public void StrokeGameEatsOnAPromptAndTalliesAtTimeUp()
 	{
-		Run run = new Run("wait 5; tap 384 672; wait 240; " + Loop + Loop + Loop + "wait 5; show; fingers 4 1; wait 200; show", "--scene", "Stroke", "--seed", "2");
+		Run run = new Run("wait 5; tap 384 672; wait 240; " + Rub + "wait 5; show; fingers 4 1; wait 200; show", "--scene", "Stroke", "--seed", "1");
 		Assert.True(run.Frame("audio game_start") < run.Frame("audio game_bgm"));
 		Assert.True(run.Frame("hit chikuwa3_atari MouthNear") < run.Frame("audio eat_se"));
 		Assert.Contains(run.Gui(0), g => g.StartsWith("step_font["));

@@ -6,9 +6,11 @@ using Xunit;
 public class RuleTests
 {
 	// A counter-clockwise (left) and a clockwise (right) loop of four strokes, 500 pixels a side.
-	const string LeftLoop = "drag 600 300 100 300 10; drag 100 300 100 800 10; drag 100 800 600 800 10; drag 600 800 600 300 10; ";
-	const string RightLoop = "drag 100 300 600 300 10; drag 600 300 600 800 10; drag 600 800 100 800 10; drag 100 800 100 300 10; ";
-	const string SmallLeftLoop = "drag 400 300 300 300 10; drag 300 300 300 400 10; drag 300 400 400 400 10; drag 400 400 400 300 10; ";
+	const string LeftLoop = "drag 600 300 100 300 100 800 600 800 600 300 10; ";
+	const string RightLoop = "drag 100 300 600 300 600 800 100 800 100 300 10; ";
+	// Rubbing up-right and down-left in one touch, as stage 2's first prompt with seed 0 asks.
+	const string DiagonalRub = "drag 200 800 600 400 200 800 600 400 200 800 600 400 200 800 600 400 200 800 600 400 200 800 600 400 200 800 10; ";
+	const string SmallLeftLoop = "drag 400 300 300 300 300 400 400 400 400 300 10; ";
 	const string StartStroke = "wait 5; tap 384 672; wait 240; ";
 
 	static string Prompt(Run run, int show = -1)
@@ -50,8 +52,8 @@ public class RuleTests
 	[Fact]
 	public void HighScoreIsSavedFromStageTwoOnAndOnlyWhenBeaten()
 	{
-		string round = StartStroke + RightLoop + RightLoop + RightLoop + "wait 5; fingers 4 1; wait 200; ";
-		string twoStages = round + "tap 384 672; wait 10; " + round;
+		string end = "wait 5; fingers 4 1; wait 200; ";
+		string twoStages = StartStroke + RightLoop + RightLoop + RightLoop + end + "tap 384 672; wait 10; " + StartStroke + DiagonalRub + end;
 		string prefs = Path.GetTempFileName();
 		Run run = new Run(twoStages, "--scene", "Stroke", "--seed", "0", "--prefs", prefs);
 		Assert.Equal(2, run.Lines.Count(l => l.EndsWith(" audio eat_se")));
