@@ -76,6 +76,7 @@ static class Scenes
 		ChikuwaCamera cc = cam.AddComponent<ChikuwaCamera>();
 		cc.reset_point = new Vector3(0, 6.45f, 0);
 		cc.reset_Distance = 14.3f;
+		cc.reset_rot = Quaternion.Euler(10, 0, 0);
 		Animation a = Anim(Obj("Character", 0, 0, 0), "p1", "p3", "pp1", "pp3", "ppp1", "ppp3");
 		MeshMorpher morpher = Face("Face", 0, 6, 0).AddComponent<MeshMorpher>();
 		morpher.a = a;

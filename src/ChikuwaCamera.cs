@@ -120,9 +120,9 @@ public class ChikuwaCamera : MonoBehaviour
             // Cleared first so the reset is applied for exactly one frame.
             cameraResetFlag = false;
             //パラメータを復帰
-            RotX = reset_rot.x;
-            RotY = reset_rot.y;
-            RotZ = reset_rot.z;
+            RotX = reset_rot.eulerAngles.x;
+            RotY = reset_rot.eulerAngles.y;
+            RotZ = reset_rot.eulerAngles.z;
 
             Distance = reset_Distance;
             point = reset_point;
@@ -193,9 +193,9 @@ public class ChikuwaCamera : MonoBehaviour
 					}
 				}
 
-				// Baselines are refreshed every two-finger frame, so each delta covers one frame
-				// only.
-				if (ts == 2)
+				// Baselines are refreshed every frame of two or more fingers, so each delta covers
+				// one frame only.
+				if (ts >= 2)
 				{//二本めの前処理
 					touchBefore0 = Input.GetTouch(0);
 			        touchBefore1 = Input.GetTouch(1);
@@ -303,7 +303,7 @@ public class ChikuwaCamera : MonoBehaviour
         if (TPoint.x < -20)
         {
             // As in the other limits, point is shifted by the same amount the target was clamped.
-            float S = TPoint.x - -20.0f;
+            float S = -20.0f - TPoint.x;
             point.x += S;
 
             TPoint.x = -20;
@@ -319,7 +319,7 @@ public class ChikuwaCamera : MonoBehaviour
 
         if (TPoint.y < -20)
         {
-            float s = TPoint.y - -20;
+            float s = -20 - TPoint.y;
             point.y += s;
 
             TPoint.y = -20;
@@ -431,9 +431,9 @@ public class ChikuwaCamera : MonoBehaviour
 
         point = reset_point;
 
-        RotX = reset_rot.x;
-        RotY = reset_rot.y;
-        RotZ = reset_rot.z;
+        RotX = reset_rot.eulerAngles.x;
+        RotY = reset_rot.eulerAngles.y;
+        RotZ = reset_rot.eulerAngles.z;
 
         Distance = reset_Distance;
 
@@ -449,7 +449,7 @@ public class ChikuwaCamera : MonoBehaviour
         chikuwa2.active = false;
 
         look_target.transform.position = new Vector3(0, 6.445545f, -14.30775f);
-        look_target.transform.rotation = new Quaternion(0, 0, 0, 0);
+        look_target.transform.rotation = Quaternion.identity;
 
         reset_targetPos = look_target.transform.position;
 
@@ -465,7 +465,7 @@ public class ChikuwaCamera : MonoBehaviour
         float absX = Mathf.Sqrt(_v.x * _v.x);
         float absY = Mathf.Sqrt(_v.y * _v.y);
         float absZ = Mathf.Sqrt(_v.z * _v.z);
-        return Mathf.Asin(_v.z / Mathf.Sqrt(Mathf.Sqrt(absX + absY) + absZ)) * _RAD_TO_DEG;
+        return Mathf.Asin(_v.z / Mathf.Sqrt(absX * absX + absY * absY + absZ * absZ)) * _RAD_TO_DEG;
     }
 
     //呼び出されるとY軸回転を行った後のXベクトルを取ってくる
@@ -473,7 +473,7 @@ public class ChikuwaCamera : MonoBehaviour
     {
         float absX = Mathf.Sqrt(_v.x * _v.x);
         float absY = Mathf.Sqrt(_v.y * _v.y);
-        float az = Mathf.Asin(_v.x / Mathf.Sqrt(absX + absY)) * _RAD_TO_DEG;
+        float az = Mathf.Asin(_v.x / Mathf.Sqrt(absX * absX + absY * absY)) * _RAD_TO_DEG;
         az = RoundAngle(az);
 
         return az;
@@ -483,18 +483,16 @@ public class ChikuwaCamera : MonoBehaviour
     float RoundAngle(float _a)
     {
         if (_a < 0) {
-            // Adds only _a/360 to 360, not _a itself, and the result is then divided by 360 again.
-            _a = 360.0f + (_a / 360.0f);
+            _a = 360.0f + (_a % 360.0f);
         }
-        _a /= 360.0f;
+        _a %= 360.0f;
         return _a;
     }
 
     //呼び出されるとベクトルを回転し戻る
-    void Rotate3D(Vector3 _v1, float _ax, float _az, float _d, Vector3 _v2)
+    void Rotate3D(Vector3 _v1, float _ax, float _az, float _d, ref Vector3 _v2)
     {
         float cosAX = Mathf.Cos(_ax * _DEG_TO_RAD);
-        // _v2 is passed by value, so the results stay inside this method.
         _v2.x = _v1.x + (_d * cosAX * Mathf.Sin(_az * _DEG_TO_RAD));//x座標
         _v2.y = _v1.y - (_d * cosAX * Mathf.Cos(_az * _DEG_TO_RAD));//y座標
         _v2.z = _v1.z + (_d * Mathf.Sin(_ax * _DEG_TO_RAD));		//z座標

@@ -134,8 +134,8 @@ public class ZoomPan : MonoBehaviour
 						add_distance -= df;
 					}
 				} else if (dot > 0.5f) {
-					adddiffx	=	point.x;
-					adddiffy	=	point.y;
+					adddiffx	=	0;
+					adddiffy	=	0;
 					
 					if (viewer_or_ar == false) {
 						adddiffx += t1.position.x - touchBefore1.position.x;
@@ -154,7 +154,7 @@ public class ZoomPan : MonoBehaviour
 		// 古いタッチ情報を保存
 		if (touch_count == 1) {
 			touchBefore0 = Input.GetTouch(0);
-		} else if (touch_count == 2) {
+		} else if (touch_count >= 2) {
 			touchBefore0 = Input.GetTouch(0);
 			touchBefore1 = Input.GetTouch(1);
 		}
@@ -250,7 +250,7 @@ public class ZoomPan : MonoBehaviour
 		}
 		if (TPoint.x < - 20)
 		{
-			float	ptmp	=	TPoint.x + 20;
+			float	ptmp	=	- 20 - TPoint.x;
 			point.x	+=	ptmp;
 			TPoint.x = - 20;
 		}
@@ -262,7 +262,7 @@ public class ZoomPan : MonoBehaviour
 		}
 		if (TPoint.y < - 20)
 		{
-			float	ptmp	=	TPoint.y + 20;
+			float	ptmp	=	- 20 - TPoint.y;
 			point.y	+=	ptmp;
 			TPoint.y = - 20;
 		}

@@ -38,7 +38,8 @@ public class JobTests
 	{
 		Run run = new Run("wait 5; drag2 200 500 600 500 200 600 600 600 10; wait 60; show; tap 701 35; wait 2; show; tap 70 35; wait 420", "--scene", "Viewer");
 		Assert.NotEqual(0f, Run.Vec(run.Object("Main Camera", 0), "rot")[1]);
-		Assert.Equal(new float[] { 0f, 6.45f, -14.3f }, Run.Vec(run.Object("Main Camera", 1), "pos"));
+		Assert.Equal(new float[] { 0f, 8.93f, -14.08f }, Run.Vec(run.Object("Main Camera", 1), "pos"));
+		Assert.Equal(new float[] { 10f, 0f, 0f }, Run.Vec(run.Object("Main Camera", 1), "rot"));
 		Assert.True(run.Has("audio btn_se_cancel"));
 		Assert.True(run.Has("scene EmeraciteMine"));
 	}

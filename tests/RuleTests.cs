@@ -107,7 +107,7 @@ public class RuleTests
 	{
 		string push = "drag2 300 900 300 100 400 900 400 100 10; ";
 		Run run = new Run("wait 5; " + push + push + push + "wait 60; show", "--scene", "Viewer");
-		Assert.Equal(-5f + 0f, Run.Vec(run.Object("Main Camera"), "pos")[2], 2);
+		Assert.Equal(5f, new UnityDistance(Run.Vec(run.Object("Main Camera"), "pos")).From(0f, 6.45f, 0f), 2);
 	}
 
 	[Fact]
