@@ -66,6 +66,7 @@ static class Scenes
 	static GameObject Eye(string name, float x, GameObject cam)
 	{
 		GameObject eye = Obj(name, x, 6.6f, -0.6f);
+		eye.transform.rotation = Quaternion.Euler(0, x < 0 ? -10 : 10, 0);
 		eye.AddComponent<game_lookAt2>().target = cam.transform;
 		return eye;
 	}

@@ -90,7 +90,7 @@ public class game_lookAt2 : MonoBehaviour
 								Quaternion.Inverse(localRotation *
 													Quaternion.LookRotation(referenceLookDir, referenceUpDir));
 		Quaternion finalRot = Quaternion.Slerp(Quaternion.identity, relRot, 1.0f);
-		transform.localRotation = finalRot;
+		transform.localRotation = finalRot * localRotation;
 	}
 
 	/// <summary>

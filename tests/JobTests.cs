@@ -53,6 +53,7 @@ public class JobTests
 		Assert.Equal(mouth + 1, run.Frame("audio audio_b"));
 		float mouthVertex = Run.Vec(run.Object("Face", 0), "mesh")[1];
 		Assert.InRange(mouthVertex, 3f, 4f);
+		Assert.InRange(Run.Vec(run.Object("EyeL", 0), "rot")[1], 345f, 355f);
 		Assert.Equal(2, run.Lines.Count(l => l.EndsWith(" hit chikuwa3_atari Mouth")));
 	}
 
