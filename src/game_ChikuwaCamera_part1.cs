@@ -58,6 +58,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 				EatCountGUI.debug_str = string.Empty;
 				
 				touch0 = Input.GetTouch(0);
+				if(touch0.phase == TouchPhase.Began){touchBefore0 = touch0;}
 				
 				deltaPosition = touch0.deltaPosition;
 				
@@ -603,8 +604,8 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 						}
 					}
 				}
-				// The previous touch is stored only in the one-finger path, so the first frame of
-				// a new touch is measured against where the last one ended.
+				// The previous touch is stored only in the one-finger path; a new touch starts
+				// from its own first point.
 				touchBefore0 = touch0;
 			}
 			else if(touchCount >= 2)
@@ -831,8 +832,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 		chikuwa2.active = false;
 		
 		look_target.transform.position = new Vector3(0f,6.445545f,-14.30775f);
-		// An all-zero quaternion is passed to the rotation as it stands, not the identity.
-		look_target.transform.rotation = new Quaternion(0f,0f,0f,0f);
+		look_target.transform.rotation = Quaternion.identity;
 		reset_targetPos = look_target.transform.position;
 		
 		lastPos = reset_targetPos;

@@ -5,9 +5,9 @@ using Xunit;
 // The rules that the jobs rest on, through the player's scenes and commands.
 public class RuleTests
 {
-	// A counter-clockwise (left) and a clockwise (right) loop of four strokes, 500 pixels a side.
-	const string LeftLoop = "drag 600 300 100 300 100 800 600 800 600 300 10; ";
-	const string RightLoop = "drag 100 300 600 300 600 800 100 800 100 300 10; ";
+	// A counter-clockwise (left) and a clockwise (right) loop of four strokes, 600 pixels a side.
+	const string LeftLoop = "drag 700 300 100 300 100 900 700 900 700 300 10; ";
+	const string RightLoop = "drag 100 300 700 300 700 900 100 900 100 300 10; ";
 	// Rubbing up-right and down-left in one touch, as stage 2's first prompt with seed 0 asks.
 	const string DiagonalRub = "drag 200 800 600 400 200 800 600 400 200 800 600 400 200 800 600 400 200 800 600 400 200 800 600 400 200 800 10; ";
 	const string SmallLeftLoop = "drag 400 300 300 300 300 400 400 400 400 300 10; ";
@@ -44,9 +44,9 @@ public class RuleTests
 	public void StrokeGradeBannerFollowsTheTimeSinceThePrompt()
 	{
 		Run quick = new Run(StartStroke + LeftLoop + LeftLoop + LeftLoop + "wait 5; show", "--scene", "Stroke", "--seed", "2");
-		Assert.Contains(quick.Gui(), g => g.StartsWith("step_font[2] "));
+		Assert.Contains(quick.Gui(), g => g.StartsWith("step_font[1] "));
 		Run slow = new Run(StartStroke + "wait 60; " + LeftLoop + LeftLoop + LeftLoop + "wait 5; show", "--scene", "Stroke", "--seed", "2");
-		Assert.Contains(slow.Gui(), g => g.StartsWith("step_font[3] "));
+		Assert.Contains(slow.Gui(), g => g.StartsWith("step_font[2] "));
 	}
 
 	[Fact]
