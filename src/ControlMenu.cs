@@ -75,6 +75,7 @@ public class ControlMenu : MonoBehaviour
 
         dummyTex = new Texture2D(1, 1);
         dummyTex.SetPixel(0, 0, Color.clear);
+        dummyTex.Apply();
     }
 
     void Update()
@@ -252,7 +253,7 @@ public class ControlMenu : MonoBehaviour
         if (fadeFlag)
         {
             //フェードインアウト処理
-            this.alpha += fadeDir * fadeSpeed * Time.deltaTime;
+            if (Event.current.type == EventType.Repaint) this.alpha += fadeDir * fadeSpeed * Time.deltaTime;
 
             this.alpha = Mathf.Clamp01(this.alpha);
 

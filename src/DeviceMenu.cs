@@ -36,6 +36,7 @@ public class DeviceMenu : MonoBehaviour {
 		iconHover2 = false;
 		dummyTex = new Texture2D(1, 1);
 		dummyTex.SetPixel (0, 0, Color.clear);
+		dummyTex.Apply ();
 	}
 	
 	// Update is called once per frame

@@ -118,6 +118,7 @@ public class EatCountGUI : MonoBehaviour
 		// visible.
 		dummyTex = new Texture2D(1, 1);
 		dummyTex.SetPixel(0, 0, Color.clear);
+		dummyTex.Apply();
 		time_scale = 0;
 
 		// The statics are reset here because they outlive this object and would otherwise carry
@@ -292,7 +293,7 @@ public class EatCountGUI : MonoBehaviour
 		// count reaches zero.
 		if ((playMode == 2) && (Time.time - tenmetsuCount >= 2f) && (!showNextButton))
 		{
-			scoreCountTime += Time.deltaTime;
+			if (Event.current.type == EventType.Repaint) scoreCountTime += Time.deltaTime;
 			if (scoreCountTime >= 0.1f)
 			{
 				scoreCountTime = 0;
@@ -386,7 +387,7 @@ public class EatCountGUI : MonoBehaviour
 			cd2 = (scoreCount - cd0 * 1000 - cd1 * 100) / 10;
 			cd3 = scoreCount - cd0 * 1000 - cd1 * 100 - cd2 * 10;
 
-			timeup_score_effect+=Time.deltaTime;
+			if (Event.current.type == EventType.Repaint) timeup_score_effect+=Time.deltaTime;
 			if (timeup_score_effect >= 1.0f)
 			{
 				timeup_score_effect = 1.0f;
@@ -650,7 +651,7 @@ public class EatCountGUI : MonoBehaviour
 							// sp_kosu_count adds up the seconds the matching input is held while
 							// this prompt is active. It is reset to zero whenever a new prompt is
 							// picked.
-							sp_kosu_count += Time.deltaTime;
+							if (Event.current.type == EventType.Repaint) sp_kosu_count += Time.deltaTime;
 						}
 						else
 						{
@@ -682,7 +683,7 @@ public class EatCountGUI : MonoBehaviour
 						if ((debug_str == "right") || (debug_str == "left"))
 						{
 							sp_flag = true;
-							sp_kosu_count += Time.deltaTime;
+							if (Event.current.type == EventType.Repaint) sp_kosu_count += Time.deltaTime;
 						}
 						else
 						{
@@ -714,7 +715,7 @@ public class EatCountGUI : MonoBehaviour
 						if (roop_right_flag)
 						{
 							sp_flag = true;
-							sp_kosu_count += Time.deltaTime;
+							if (Event.current.type == EventType.Repaint) sp_kosu_count += Time.deltaTime;
 						}
 						else
 						{
@@ -743,7 +744,7 @@ public class EatCountGUI : MonoBehaviour
 						if (roop_left_flag)
 						{
 							sp_flag = true;
-							sp_kosu_count += Time.deltaTime;
+							if (Event.current.type == EventType.Repaint) sp_kosu_count += Time.deltaTime;
 						}
 						else
 						{
@@ -771,7 +772,7 @@ public class EatCountGUI : MonoBehaviour
 						if ((debug_str == "upright") || (debug_str == "downleft"))
 						{
 							sp_flag = true;
-							sp_kosu_count += Time.deltaTime;
+							if (Event.current.type == EventType.Repaint) sp_kosu_count += Time.deltaTime;
 						}
 						else
 						{
@@ -779,7 +780,7 @@ public class EatCountGUI : MonoBehaviour
 						}
 						img_w = ya_upright.width * asp;
 						img_h = ya_upright.height * asph;
-						img_x = Screen.width - img_w - 120 * asph;
+						img_x = Screen.width - img_w - 120 * asp;
 						img_y = 120 * asph;
 						buttonStyle.fixedWidth = img_w;
 						buttonStyle.fixedHeight = img_h;
@@ -803,7 +804,7 @@ public class EatCountGUI : MonoBehaviour
 						if ((debug_str == "upleft") || (debug_str == "downright"))
 						{
 							sp_flag = true;
-							sp_kosu_count += Time.deltaTime;
+							if (Event.current.type == EventType.Repaint) sp_kosu_count += Time.deltaTime;
 						}
 						else
 						{
@@ -820,7 +821,7 @@ public class EatCountGUI : MonoBehaviour
 						buttonStyle.fixedHeight = img_h;
 						buttonStyle.normal.background = ya_upleft;
 						GUI.Label(new Rect(img_x, img_y, img_w, img_h), dummyTex, buttonStyle);
-						img_x = Screen.width - img_w - 120 * asph;
+						img_x = Screen.width - img_w - 120 * asp;
 						img_y = Screen.height - img_h - 250 * asph;
 						buttonStyle.normal.background = ya_downright;
 						GUI.Label(new Rect(img_x, img_y, img_w, img_h), dummyTex, buttonStyle);
@@ -838,7 +839,7 @@ public class EatCountGUI : MonoBehaviour
 						if (debug_str == "renzoku")
 						{
 							sp_flag = true;
-							sp_kosu_count += Time.deltaTime;
+							if (Event.current.type == EventType.Repaint) sp_kosu_count += Time.deltaTime;
 						}
 						else
 						{

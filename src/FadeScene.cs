@@ -77,7 +77,7 @@ public class FadeScene : MonoBehaviour
 		
 		if(fadeFlag){
 			//Make sure the alpha is clamped.
-			alpha += fadeDir * fadeSpeed * Time.deltaTime;
+			if(Event.current.type == EventType.Repaint) alpha += fadeDir * fadeSpeed * Time.deltaTime;
 			// fadeSpeed is a fraction per second. At 0.3 a full fade takes about 3.3 s.
 			alpha = Mathf.Clamp01(alpha);
 			//Set the GUI color alpha.

@@ -19,6 +19,7 @@ public class game_StartGUI : MonoBehaviour
 		// A clear 1×1 texture is passed as content so only the style background image is visible.
 		dummyTex = new Texture2D(1, 1);
 		dummyTex.SetPixel(0, 0, Color.clear);
+		dummyTex.Apply();
 	}
 
 	void OnGUI()

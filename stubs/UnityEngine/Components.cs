@@ -41,6 +41,7 @@ namespace UnityEngine
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		public void SetPixel(int x, int y, Color color) { }
+		public void Apply() { }
 	}
 
 	public class Font : Object { }

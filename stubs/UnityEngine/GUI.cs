@@ -14,6 +14,15 @@ namespace UnityEngine
 		public float fixedWidth, fixedHeight;
 	}
 
+	// OnGUI is called once a frame here, as Unity's repaint event.
+	public enum EventType { Repaint }
+
+	public class Event
+	{
+		public static Event current = new Event();
+		public EventType type = EventType.Repaint;
+	}
+
 	public static class GUI
 	{
 		public static Color color = Color.white;
