@@ -145,6 +145,9 @@ public class MeshMorpher : MonoBehaviour
 		EndChikuwa.ChikuwaTexChangeFlag = false;
 		EndChikuwa.ChikuwaEatCount = 0;
 		moveObject.chikuwaMode = 0;
+		morpFlag = false;
+		morpNo = 0;
+		m_AutomaticTime = 0.0f;
 	}
 
 	/// <summary>

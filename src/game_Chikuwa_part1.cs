@@ -88,7 +88,7 @@ public class game_Chikuwa_part1 : MonoBehaviour {
 	    float dy = Mathf.Sqrt(_v.y * _v.y);
 	    float dz = Mathf.Sqrt(_v.z * _v.z);
 
-		return Mathf.Asin(_v.z / Mathf.Sqrt(Mathf.Sqrt(dx + dy) + dz)) * _RAD_TO_DEG;
+		return Mathf.Asin(_v.z / Mathf.Sqrt(dx * dx + dy * dy + dz * dz)) * _RAD_TO_DEG;
 	}
 
 	float GetAngleZ(Vector3 _v)
@@ -96,7 +96,7 @@ public class game_Chikuwa_part1 : MonoBehaviour {
 	    float dx = Mathf.Sqrt(_v.x * _v.x);
 	    float dy = Mathf.Sqrt(_v.y * _v.y);
 
-		float ret = Mathf.Asin(_v.x / Mathf.Sqrt(dx + dy)) * _RAD_TO_DEG;
+		float ret = Mathf.Asin(_v.x / Mathf.Sqrt(dx * dx + dy * dy)) * _RAD_TO_DEG;
 		ret = RoundAngle(ret);
 		return ret;
 	}
@@ -113,7 +113,7 @@ public class game_Chikuwa_part1 : MonoBehaviour {
 
 	// x:x-z平面がビュー前面から真後ろを向くy軸回転角
 	// y:+yから-yを向くz軸回転角
-	void Rotate3D(Vector3 _v1, float _ax, float _az, float _d, Vector3 _v2)
+	void Rotate3D(Vector3 _v1, float _ax, float _az, float _d, ref Vector3 _v2)
 	{
 		float cosa = Mathf.Cos(_ax * _DEG_TO_RAD);
 		_v2.x = _v1.x + (_d * cosa * Mathf.Sin(_az * _DEG_TO_RAD));

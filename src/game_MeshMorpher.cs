@@ -227,7 +227,7 @@ public class game_MeshMorpher : MonoBehaviour {
 			SNo = 0;
 			ENo = 0;
 			a.CrossFade ( "p1" );
-			SetMorph(SNo, ENo, 1, 1);
+			if (m_AnimateAutomatically) SetMorph(SNo, ENo, 1, 1);
 		}
 		//	
 		if ( damegaFlag ) {
