@@ -293,34 +293,30 @@ public class ChikuwaCamera : MonoBehaviour
         //z座標を指定します（移動制限もかけるならここ）
         if ( TPoint.x > 20 )
         {
-            // s is negative here, so point moves back by the overshoot and the next frame's delta
+            // The step is negative here, so point moves back by the overshoot and the next frame's delta
             // does not carry it past the limit again.
-            float s = 20 - TPoint.x;
-            point.x += s;
+            point.x += 20 - TPoint.x;
 
             TPoint.x = 20;
         }
         if (TPoint.x < -20)
         {
             // As in the other limits, point is shifted by the same amount the target was clamped.
-            float S = -20.0f - TPoint.x;
-            point.x += S;
+            point.x += -20.0f - TPoint.x;
 
             TPoint.x = -20;
         }
 
         if (TPoint.y > 20)
         {
-            float s = 20 - TPoint.y;
-            point.y += s;
+            point.y += 20 - TPoint.y;
 
             TPoint.y = 20;
         }
 
         if (TPoint.y < -20)
         {
-            float s = -20 - TPoint.y;
-            point.y += s;
+            point.y += -20 - TPoint.y;
 
             TPoint.y = -20;
         }

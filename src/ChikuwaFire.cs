@@ -75,7 +75,7 @@ public class ChikuwaFire : MonoBehaviour
                 }
 
                 // Aim point is a random x across the top 90% of the screen, 100 units deep.
-                attackPos.x = UnityEngine.Random.Range(0, Screen.width); ;
+                attackPos.x = UnityEngine.Random.Range(0, Screen.width);
                 attackPos.y = Screen.height * 0.9f;
                 attackPos.z = 100f;
 

@@ -936,7 +936,7 @@ public class EatCountGUI : MonoBehaviour
 		GameObject go = new GameObject("One shot audio"); // Create the GameObject.
 
 		go.transform.position = position; // Set its position.
-		AudioSource source = go.AddComponent<AudioSource>() as AudioSource; // Add an audio source.
+		AudioSource source = go.AddComponent<AudioSource>(); // Add an audio source.
 
 		source.rolloffMode = AudioRolloffMode.Logarithmic; // Set other properties.
 

@@ -314,7 +314,7 @@ public class MeshMorpher : MonoBehaviour
             float d = EyeOpenMax - EyeOpenMin;
             // This reduces to d * left / speed + min, so the eyes close as the timer runs out. For
             // example, 90 ms left of 180 gives 0.5. Mode -1 is the mirror image and reopens them.
-            float m = d - d * (1 - ((float)diff_Time / (float)dwMabatakiSpeed)) + EyeOpenMin;
+            float m = d - d * (1 - (diff_Time / dwMabatakiSpeed)) + EyeOpenMin;
             if (m < EyeOpenMin)
             {
                 m = EyeOpenMin;
@@ -328,7 +328,7 @@ public class MeshMorpher : MonoBehaviour
             case -1:
             default:
             float d2 = EyeOpenMax - EyeOpenMin;
-            float m2 = d2 * (1 - ((float)diff_Time / (float)dwMabatakiSpeed)) + EyeOpenMin;
+            float m2 = d2 * (1 - (diff_Time / dwMabatakiSpeed)) + EyeOpenMin;
             if (m2 < EyeOpenMin)
             {
                 m2 = EyeOpenMin;

@@ -160,12 +160,8 @@ public class ZoomPan : MonoBehaviour
 		}
 		
 		
-		float	tRotX	=	RotX;
-		float	tRotY	=	RotY;
-		tRotX	-=	addmovex * Time.deltaTime * 6;
-		tRotY	+=	addmovey * Time.deltaTime * 6;
-		RotX	=	tRotX;
-		RotY	=	tRotY;
+		RotX	-=	addmovex * Time.deltaTime * 6;
+		RotY	+=	addmovey * Time.deltaTime * 6;
 		// Velocities are scaled by 0.7 each frame and snapped to zero inside plus or minus 0.1 so
 		// they settle exactly instead of shrinking forever.
 		if (addmovex < - 0.1f || 0.1f < addmovex)
@@ -181,10 +177,8 @@ public class ZoomPan : MonoBehaviour
 			addmovey	=	0;
 		}
 		
-		float	tX	=	point.x;
-		float	tY	=	point.y;
-		tX	-=	add_pX * Time.deltaTime * 0.10f;
-		tY	-=	add_pY * Time.deltaTime * 0.10f;
+		point.x	-=	add_pX * Time.deltaTime * 0.10f;
+		point.y	-=	add_pY * Time.deltaTime * 0.10f;
 		if (add_pX < - 0.1f || 0.1f < add_pX)
 		{
 			add_pX	*=	0.7f;
@@ -198,8 +192,6 @@ public class ZoomPan : MonoBehaviour
 			add_pY	=	0;
 		}
 		//cameraの移動範囲指定
-		point.x = tX;
-		point.y = tY;
 		if (point.x < -10)
 		{
 			point.x = -10;
@@ -217,15 +209,13 @@ public class ZoomPan : MonoBehaviour
 		
 		// Zoom decays faster (0.6 per frame) than rotation and pan, and Distance is clamped to 5
 		// through 40 after the step is applied.
-		float	tDist	=	Distance;
-		tDist	+=	add_distance * Time.deltaTime * 0.00080f;
+		Distance	+=	add_distance * Time.deltaTime * 0.00080f;
 		if (add_distance < - 0.1f || 0.1f < add_distance)
 		{
 			add_distance	*=	0.6f;
 		} else {
 			add_distance	=	0;
 		}
-		Distance	=	tDist;
 		if ( Distance < 5f )
 		{
 			Distance = 5f;
@@ -244,26 +234,22 @@ public class ZoomPan : MonoBehaviour
 		//cameraの移動範囲指定
 		if (20 < TPoint.x)
 		{
-			float	ptmp	=	20 - TPoint.x;
-			point.x	+=	ptmp;
+			point.x	+=	20 - TPoint.x;
 			TPoint.x = 20;
 		}
 		if (TPoint.x < - 20)
 		{
-			float	ptmp	=	- 20 - TPoint.x;
-			point.x	+=	ptmp;
+			point.x	+=	- 20 - TPoint.x;
 			TPoint.x = - 20;
 		}
 		if (20 < TPoint.y)
 		{
-			float	ptmp	=	20 - TPoint.y;
-			point.y	+=	ptmp;
+			point.y	+=	20 - TPoint.y;
 			TPoint.y = 20;
 		}
 		if (TPoint.y < - 20)
 		{
-			float	ptmp	=	- 20 - TPoint.y;
-			point.y	+=	ptmp;
+			point.y	+=	- 20 - TPoint.y;
 			TPoint.y = - 20;
 		}
 

@@ -892,9 +892,9 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 		float tnum = Mathf.Cos(_ax * _DEG_TO_RAD);
 		
 		// 回転して足したベクトルを反映
-		_v2.x = (float)(_v1.x + _d*tnum*Mathf.Sin(_az*_DEG_TO_RAD));
-		_v2.y = (float)(_v1.y - _d*tnum*Mathf.Cos(_az*_DEG_TO_RAD));
-		_v2.z = (float)(_v1.z + _d*Mathf.Sin(_ax*_DEG_TO_RAD));
+		_v2.x = _v1.x + _d*tnum*Mathf.Sin(_az*_DEG_TO_RAD);
+		_v2.y = _v1.y - _d*tnum*Mathf.Cos(_az*_DEG_TO_RAD);
+		_v2.z = _v1.z + _d*Mathf.Sin(_ax*_DEG_TO_RAD);
 		
 	}
 	

@@ -19,8 +19,6 @@ public class game_Chikuwa_part1 : MonoBehaviour {
 	/// frame.
 	/// </summary>
 	void LateUpdate () {
-		// スワイプ開始から終了までの移動量
-		Vector2	startTouch = Vector2.zero;
 		// タッチしている指の本数を取得
 		int numTouches = Input.touchCount;
 
@@ -46,9 +44,7 @@ public class game_Chikuwa_part1 : MonoBehaviour {
 				
 				
 					//スワイプの移動量 
-					startTouch = touch0.deltaPosition;
-					
-					addmovex = startTouch.y;
+					addmovex = touch0.deltaPosition.y;
 					
 				}
 			}
@@ -65,9 +61,8 @@ public class game_Chikuwa_part1 : MonoBehaviour {
 				// Row 1 of worldToLocalMatrix is the world direction of the object's local y axis.
 				// Normalizing it removes scale, so the step length stays addmovex.
 				Matrix4x4 _wmat = transform.worldToLocalMatrix;
-				Vector3	sss = new Vector3 ( _wmat.m10, _wmat.m11, _wmat.m12 );
-				Vector3 _localZ = sss.normalized;
-				transform.position += _localZ * addmovex;
+				Vector3 _localY = new Vector3 ( _wmat.m10, _wmat.m11, _wmat.m12 ).normalized;
+				transform.position += _localY * addmovex;
 				
 			break;
 		}

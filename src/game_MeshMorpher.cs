@@ -477,7 +477,7 @@ public class game_MeshMorpher : MonoBehaviour {
 		case -1 :
 			s = EyeOpenMax - EyeOpenMin;
 			// Example: speed 160 ms with 40 ms left gives 0.75 of the way open.
-			fcl = ( s * (1-(float)tm/(float)dwMabatakiSpeed)) + EyeOpenMin;
+			fcl = ( s * (1-tm/dwMabatakiSpeed)) + EyeOpenMin;
 			if ( fcl < EyeOpenMin ) {
 				fcl = EyeOpenMin;	
 			}
@@ -493,7 +493,7 @@ public class game_MeshMorpher : MonoBehaviour {
 			
 		case 1 :
 			s = EyeOpenMax - EyeOpenMin;
-			fcl = s - (s * (1-(float)tm/(float)dwMabatakiSpeed)) + EyeOpenMin;
+			fcl = s - (s * (1-tm/dwMabatakiSpeed)) + EyeOpenMin;
 			if ( fcl < EyeOpenMin ) {
 				fcl = EyeOpenMin;	
 			}

@@ -369,7 +369,7 @@ public class game_MeshMorpher_part1 : MonoBehaviour
             case 1:
                 {
                     float vt = EyeOpenMax - EyeOpenMin;
-                    float v = vt - (vt * (1.0f - ((float)vv / (float)dwMabatakiSpeed))) + EyeOpenMin;
+                    float v = vt - (vt * (1.0f - (vv / dwMabatakiSpeed))) + EyeOpenMin;
 
                     if (v < EyeOpenMin)
                     {
@@ -387,7 +387,7 @@ public class game_MeshMorpher_part1 : MonoBehaviour
             default:
                 {
                     float vt = EyeOpenMax - EyeOpenMin;
-                    float v = (vt * (1.0f - ((float)vv / (float)dwMabatakiSpeed))) + EyeOpenMin;
+                    float v = (vt * (1.0f - (vv / dwMabatakiSpeed))) + EyeOpenMin;
 
                     if (v < EyeOpenMin)
                     {

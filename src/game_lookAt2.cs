@@ -60,8 +60,8 @@ public class game_lookAt2 : MonoBehaviour
 		float newAngleVExcess = Mathf.Max(0.0f, Mathf.Abs(newAngleV) - angleVLimit) * Mathf.Sign(newAngleV);
         // Only the part beyond the limit counts, scaled by 0.1, unless the angle minus 90 is
         // larger. Example: 30 with limit 10 gives 2; 120 gives 30.
-        newAngleH = Mathf.Max(Mathf.Abs(newAngleHExcess) * Mathf.Abs(0.1f), Mathf.Abs(newAngleH) - 90) * Mathf.Sign(newAngleH) * Mathf.Sign(0.04f);
-        newAngleV = Mathf.Max(Mathf.Abs(newAngleVExcess) * Mathf.Abs(0.1f), Mathf.Abs(newAngleV) - 90) * Mathf.Sign(newAngleV) * Mathf.Sign(0.04f);
+        newAngleH = Mathf.Max(Mathf.Abs(newAngleHExcess) * 0.1f, Mathf.Abs(newAngleH) - 90) * Mathf.Sign(newAngleH);
+        newAngleV = Mathf.Max(Mathf.Abs(newAngleVExcess) * 0.1f, Mathf.Abs(newAngleV) - 90) * Mathf.Sign(newAngleV);
 
 		// The horizontal range is asymmetric, from -angleHLimit to angleHLimit_p. Vertical uses a
 		// fixed -5 to 30.
@@ -89,8 +89,7 @@ public class game_lookAt2 : MonoBehaviour
                               *
 								Quaternion.Inverse(localRotation *
 													Quaternion.LookRotation(referenceLookDir, referenceUpDir));
-		Quaternion finalRot = Quaternion.Slerp(Quaternion.identity, relRot, 1.0f);
-		transform.localRotation = finalRot * localRotation;
+		transform.localRotation = relRot * localRotation;
 	}
 
 	/// <summary>

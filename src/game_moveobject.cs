@@ -22,7 +22,7 @@ public class game_moveobject : MonoBehaviour
 	void Start()
 	{
 		ikResetFlag = false;
-		this.resPos = base.transform.position;
+		this.resPos = transform.position;
 	}
 
 	void Update()
@@ -30,23 +30,21 @@ public class game_moveobject : MonoBehaviour
 		if (ikResetFlag)
 		{
 			ikResetFlag = false;
-			base.transform.position = this.resPos;
+			transform.position = this.resPos;
 		}
-		Matrix4x4 matrix = base.transform.worldToLocalMatrix;
-		Vector3 zdir;
-		Vector3 zVector3 = new Vector3(matrix.m10, matrix.m11, matrix.m12);
-		zdir = zVector3.normalized;
-		Vector3 v = new Vector3(this.randomPosX, base.transform.position.y, base.transform.position.z);
+		Matrix4x4 matrix = transform.worldToLocalMatrix;
+		Vector3 ydir = new Vector3(matrix.m10, matrix.m11, matrix.m12).normalized;
+		Vector3 v = new Vector3(this.randomPosX, transform.position.y, transform.position.z);
 		// moveY is added to the current position each frame, so steps lengthen. Respawn comes
 		// after about 0.33 s (0.4 / 1.2).
 		this.moveY -= Time.deltaTime * 1.2f;
-		v += this.moveY * zdir;
+		v += this.moveY * ydir;
 		// eatResetFlag forces a respawn and plays audio_b once.
 		if (this.moveY < -0.4f || eatResetFlag)
 		{
 			this.moveY = 0f;
 			v = this.resPos;
-			base.transform.position = this.resPos;
+			transform.position = this.resPos;
 			// The new x applies from the next frame, since this frame ends at resPos.
 			this.randomPosX = UnityEngine.Random.Range(-2f, 2f);
 			if (eatResetFlag)
@@ -55,7 +53,7 @@ public class game_moveobject : MonoBehaviour
                 eatResetFlag = false;
 			}
 		}
-		base.transform.position = v;
+		transform.position = v;
 	}
 
 	private AudioSource PlayAudioClip(AudioClip clip, Vector3 position, float volume)

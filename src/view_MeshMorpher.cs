@@ -87,12 +87,9 @@ public class view_MeshMorpher : MonoBehaviour {
 	//---------------------------------------
 	public void SetMorph(int sno, int eno, float t, float et) 
 	{	
-		int i_no;
 		int e_no;
 		float esrcIndex;
-		i_no = (int) t;
 		// Clamped to Length - 2 so that index + 1 is still a valid mesh.
-		i_no = Mathf.Clamp(i_no, 0, m_Meshes.Length - 2);
 		e_no = (int) et;
 		e_no = Mathf.Clamp(e_no, 0, eye_Meshes.Length - 2);
 		esrcIndex =et - e_no;
@@ -101,7 +98,7 @@ public class view_MeshMorpher : MonoBehaviour {
 		// The eye weight is clamped to [EYE_Max, 1], so the eye never closes past EYE_Max, which
 		// eases toward eye_OneLoopLength at a rate of ten times deltaTime.
 		esrcIndex =Mathf.Clamp((et- e_no),EYE_Max,1.0f);
-		EyeFloat = esrcIndex;;
+		EyeFloat = esrcIndex;
 
 		SetComplexMorph(sno, eno, t, e_no,e_no+1,esrcIndex);
 	}
@@ -292,7 +289,7 @@ public class view_MeshMorpher : MonoBehaviour {
 			//  閉眼
 		case 1:
 			// アクセラ＋リニア
-		mabatakiPer =((EyeOpenMax - EyeOpenMin) - ((EyeOpenMax - EyeOpenMin) * (1.0f - (float)ntiz/(float)dwMabatakiSpeed))) + EyeOpenMin;
+		mabatakiPer =((EyeOpenMax - EyeOpenMin) - ((EyeOpenMax - EyeOpenMin) * (1.0f - ntiz/dwMabatakiSpeed))) + EyeOpenMin;
 			if(mabatakiPer < EyeOpenMin) {
 				mabatakiPer	= EyeOpenMin;
 			} else if(mabatakiPer > EyeOpenMax) {
@@ -302,7 +299,7 @@ public class view_MeshMorpher : MonoBehaviour {
 			//  開眼
 		default:
 			// アクセラ＋リニア
-		mabatakiPer = (EyeOpenMax - EyeOpenMin) * (1.0f - (float)ntiz/(float)dwMabatakiSpeed) + EyeOpenMin;
+		mabatakiPer = (EyeOpenMax - EyeOpenMin) * (1.0f - ntiz/dwMabatakiSpeed) + EyeOpenMin;
 			if(mabatakiPer < EyeOpenMin) {
 				mabatakiPer	= EyeOpenMin;
 			} else if(mabatakiPer > EyeOpenMax) {
