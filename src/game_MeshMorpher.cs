@@ -67,24 +67,24 @@ public class game_MeshMorpher : MonoBehaviour {
 	/// blend.
 	/// </summary>
 	public void SetComplexMorph(int srcIndex, int dstIndex, float t,int esrcIndex, int edstIndex, float et){
-        Vector3[] v1 = eye_Meshes[esrcIndex].vertices;
-        Vector3[] v2 = eye_Meshes[edstIndex].vertices;
+        Vector3[] esrcVertices = eye_Meshes[esrcIndex].vertices;
+        Vector3[] edstVertices = eye_Meshes[edstIndex].vertices;
 
-		Vector3[] v3 = m_Meshes[srcIndex].vertices;
-		Vector3[] v4 = m_Meshes[dstIndex].vertices;
+		Vector3[] srcVertices = m_Meshes[srcIndex].vertices;
+		Vector3[] dstVertices = m_Meshes[dstIndex].vertices;
 
-		Vector3[] v = new Vector3[m_Mesh.vertexCount];
+		Vector3[] newVertices = new Vector3[m_Mesh.vertexCount];
 		
 
 
-		for (int j = 0; j < v.Length; j++) {
-			if ( v1[j].y > 18.5f ) {
-	            v[j] = Vector3.Lerp(v1[j], v2[j], et);
+		for (int j = 0; j < newVertices.Length; j++) {
+			if ( esrcVertices[j].y > 18.5f ) {
+	            newVertices[j] = Vector3.Lerp(esrcVertices[j], edstVertices[j], et);
 			} else {
-				v[j] = Vector3.Lerp ( v3[j], v4[j], t );
+				newVertices[j] = Vector3.Lerp ( srcVertices[j], dstVertices[j], t );
 			}
 		}
-		m_Mesh.vertices = v;
+		m_Mesh.vertices = newVertices;
 
         // Bounds are recomputed so culling follows the moved vertices.
         m_Mesh.RecalculateBounds();
@@ -96,16 +96,16 @@ public class game_MeshMorpher : MonoBehaviour {
     public void SetMorph(int sno, int eno, float t , float et)
     {
 		//	front mouth
-		int		tstart = (int)t;
-		tstart = Mathf.Clamp(tstart, 0, m_Meshes.Length - 2);
+		int		srcIndex = (int)t;
+		srcIndex = Mathf.Clamp(srcIndex, 0, m_Meshes.Length - 2);
 			
 		//	eye	and	mouth
-		int		estart = (int)et;
-		// Keeps estart+1 a valid index. For example, et 1.7 with three eye meshes gives the pair 1
+		int		esrcIndex = (int)et;
+		// Keeps esrcIndex+1 a valid index. For example, et 1.7 with three eye meshes gives the pair 1
 		// and 2 at fraction 0.7.
-		estart = Mathf.Clamp(estart, 0, eye_Meshes.Length - 2);
+		esrcIndex = Mathf.Clamp(esrcIndex, 0, eye_Meshes.Length - 2);
 		
-		float	ttmp = et - estart;
+		float	et_Diff = et - esrcIndex;
 		// EYE_Max is the lowest eye blend allowed. It eases toward its target at 10×deltaTime per
 		// frame. During damage the target is 1, which holds the eyes at the second mesh of the
 		// pair.
@@ -128,10 +128,10 @@ public class game_MeshMorpher : MonoBehaviour {
 				EYE_Max = Mathf.Lerp ( EYE_Max, 0.2f, Time.deltaTime * 10 );
 			}
 		}
-		// Example: et 1.3, estart 1 and EYE_Max 0.4 give 0.4.
-		ttmp = Mathf.Clamp ( et - estart, EYE_Max, 1 );
-		EyeFloat = ttmp;
-		SetComplexMorph(sno, eno, t, estart, estart + 1, ttmp);
+		// Example: et 1.3, esrcIndex 1 and EYE_Max 0.4 give 0.4.
+		et_Diff = Mathf.Clamp ( et - esrcIndex, EYE_Max, 1 );
+		EyeFloat = et_Diff;
+		SetComplexMorph(sno, eno, t, esrcIndex, esrcIndex + 1, et_Diff);
 
 
     }
@@ -207,8 +207,8 @@ public class game_MeshMorpher : MonoBehaviour {
 	void Update () {
 
 		// Milliseconds, to match the 150–199 ms blink steps.
-		float ct = Time.time * 1000;
-		_FaceMabatakiBefore(ct);
+		float time = Time.time * 1000;
+		_FaceMabatakiBefore(time);
 		
 		// Mode 3 is a restart request. It is handled here once and mode returns to 0.
 		if ( gamePlayMode == 3 ) {
@@ -446,7 +446,7 @@ public class game_MeshMorpher : MonoBehaviour {
 			}
 		}
 		
-		_FaceMabatakiAfter(ct);
+		_FaceMabatakiAfter(time);
 		
 	}
 	
@@ -462,11 +462,11 @@ public class game_MeshMorpher : MonoBehaviour {
 	/// </summary>
 	private void	_FaceMabatakiBefore( float nt )
 	{
-		float	tm;
+		float	diff_Time;
 		if ( dwMabatakiTime < nt ) {
-			tm = 0;
+			diff_Time = 0;
 		} else {
-			tm = dwMabatakiTime - nt;
+			diff_Time = dwMabatakiTime - nt;
 		}
 	
 		float	fct;
@@ -477,7 +477,7 @@ public class game_MeshMorpher : MonoBehaviour {
 		case -1 :
 			s = EyeOpenMax - EyeOpenMin;
 			// Example: speed 160 ms with 40 ms left gives 0.75 of the way open.
-			fcl = ( s * (1-tm/dwMabatakiSpeed)) + EyeOpenMin;
+			fcl = ( s * (1-diff_Time/dwMabatakiSpeed)) + EyeOpenMin;
 			if ( fcl < EyeOpenMin ) {
 				fcl = EyeOpenMin;	
 			}
@@ -493,7 +493,7 @@ public class game_MeshMorpher : MonoBehaviour {
 			
 		case 1 :
 			s = EyeOpenMax - EyeOpenMin;
-			fcl = s - (s * (1-tm/dwMabatakiSpeed)) + EyeOpenMin;
+			fcl = s - (s * (1-diff_Time/dwMabatakiSpeed)) + EyeOpenMin;
 			if ( fcl < EyeOpenMin ) {
 				fcl = EyeOpenMin;	
 			}

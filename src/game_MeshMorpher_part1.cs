@@ -45,18 +45,18 @@ public class game_MeshMorpher_part1 : MonoBehaviour
     }
 
     /// <summary>
-    /// The integer part of et picks the eye keyframe pair. Clamping to Length - 2 keeps weightei +
+    /// The integer part of et picks the eye keyframe pair. Clamping to Length - 2 keeps esrcIndex +
     /// 1 in range, so eye_Meshes needs at least two entries.
     /// </summary>
     public void SetMorph(int sno, int eno, float t, float et)
     {
-        int weighti = (int)t;
-        weighti = Mathf.Clamp(weighti, 0, m_Meshes.Length - 2);
+        int srcIndex = (int)t;
+        srcIndex = Mathf.Clamp(srcIndex, 0, m_Meshes.Length - 2);
 
-        int weightei = (int)et;
-        weightei = Mathf.Clamp(weightei, 0, eye_Meshes.Length - 2);
+        int esrcIndex = (int)et;
+        esrcIndex = Mathf.Clamp(esrcIndex, 0, eye_Meshes.Length - 2);
 
-        float weight = et - weightei;
+        float et_Diff = et - esrcIndex;
 
         // EYE_Max is the lowest eye weight allowed. Each frame it eases toward a per-pose target
         // by deltaTime * 10, about a sixth of the gap at 60 fps.
@@ -92,10 +92,10 @@ public class game_MeshMorpher_part1 : MonoBehaviour
 
         // Example: et = 0.1 with EYE_Max at 0.3 gives weight 0.3, so the eyes never blend fully to
         // the lower keyframe.
-        weight = Mathf.Clamp(et - weightei, EYE_Max, 1.0f);
+        et_Diff = Mathf.Clamp(et - esrcIndex, EYE_Max, 1.0f);
 
-        EyeFloat = weight;
-        this.SetComplexMorph(sno, eno, t, weightei, weightei + 1, weight);
+        EyeFloat = et_Diff;
+        this.SetComplexMorph(sno, eno, t, esrcIndex, esrcIndex + 1, et_Diff);
     }
 
     public float m_OneLoopLength = 0.1f;
@@ -205,14 +205,14 @@ public class game_MeshMorpher_part1 : MonoBehaviour
     void Update()
     {
         // Blink timings are in milliseconds, 150 to 199 per phase.
-        float killTime = Time.time * 1000.0f;
+        float time = Time.time * 1000.0f;
         // Openness comes from the current timer before the state machine advances it at the end of
         // the frame, so a new phase shows from the next frame.
-        _FaceMabatakiBefore(killTime);
+        _FaceMabatakiBefore(time);
 
         if (this.m_AnimateAutomatically)
         {
-            float num = Time.deltaTime / this.m_OneLoopLength;
+            float timediff = Time.deltaTime / this.m_OneLoopLength;
 
             // One-shot reset request from other scripts. It restores stage zero, the default
             // texture and the idle animation.
@@ -280,7 +280,7 @@ public class game_MeshMorpher_part1 : MonoBehaviour
             {
                 // With m_OneLoopLength 0.1 a transition lasts 0.1 s. At 60 fps each frame adds
                 // about 0.167.
-                m_AutomaticTime += num;
+                m_AutomaticTime += timediff;
                 if (m_AutomaticTime >= LimitTime) //ここまで
                 {
                     // end of file, clamp to last keyframe
@@ -336,23 +336,23 @@ public class game_MeshMorpher_part1 : MonoBehaviour
 
         }
 
-        _FaceMabatakiAfter(killTime);
+        _FaceMabatakiAfter(time);
     }
 
     /// <summary>
-    /// vv is the time left in the current phase, or 0 once it has expired.
+    /// diff_Time is the time left in the current phase, or 0 once it has expired.
     /// </summary>
     private void _FaceMabatakiBefore(float nt)
     {
-        float vv;
+        float diff_Time;
 
         if (dwMabatakiTime < nt)
         {
-            vv = 0.0f;
+            diff_Time = 0.0f;
         }
         else
         {
-            vv = dwMabatakiTime - nt;
+            diff_Time = dwMabatakiTime - nt;
         }
 
         float frame;
@@ -364,12 +364,12 @@ public class game_MeshMorpher_part1 : MonoBehaviour
                     frame = EyeOpenMax;
                 }
                 break;
-            // Closing: vv / speed falls from 1 to 0, so openness goes from EyeOpenMax down to
+            // Closing: diff_Time / speed falls from 1 to 0, so openness goes from EyeOpenMax down to
             // EyeOpenMin.
             case 1:
                 {
                     float vt = EyeOpenMax - EyeOpenMin;
-                    float v = vt - (vt * (1.0f - (vv / dwMabatakiSpeed))) + EyeOpenMin;
+                    float v = vt - (vt * (1.0f - (diff_Time / dwMabatakiSpeed))) + EyeOpenMin;
 
                     if (v < EyeOpenMin)
                     {
@@ -387,7 +387,7 @@ public class game_MeshMorpher_part1 : MonoBehaviour
             default:
                 {
                     float vt = EyeOpenMax - EyeOpenMin;
-                    float v = (vt * (1.0f - (vv / dwMabatakiSpeed))) + EyeOpenMin;
+                    float v = (vt * (1.0f - (diff_Time / dwMabatakiSpeed))) + EyeOpenMin;
 
                     if (v < EyeOpenMin)
                     {

@@ -87,20 +87,20 @@ public class view_MeshMorpher : MonoBehaviour {
 	//---------------------------------------
 	public void SetMorph(int sno, int eno, float t, float et) 
 	{	
-		int e_no;
-		float esrcIndex;
+		int esrcIndex;
+		float et_Diff;
 		// Clamped to Length - 2 so that index + 1 is still a valid mesh.
-		e_no = (int) et;
-		e_no = Mathf.Clamp(e_no, 0, eye_Meshes.Length - 2);
-		esrcIndex =et - e_no;
+		esrcIndex = (int) et;
+		esrcIndex = Mathf.Clamp(esrcIndex, 0, eye_Meshes.Length - 2);
+		et_Diff =et - esrcIndex;
 		
 		EYE_Max =Mathf.Lerp(EYE_Max,eye_OneLoopLength,Time.deltaTime * 10f);
 		// The eye weight is clamped to [EYE_Max, 1], so the eye never closes past EYE_Max, which
 		// eases toward eye_OneLoopLength at a rate of ten times deltaTime.
-		esrcIndex =Mathf.Clamp((et- e_no),EYE_Max,1.0f);
-		EyeFloat = esrcIndex;
+		et_Diff =Mathf.Clamp((et- esrcIndex),EYE_Max,1.0f);
+		EyeFloat = et_Diff;
 
-		SetComplexMorph(sno, eno, t, e_no,e_no+1,esrcIndex);
+		SetComplexMorph(sno, eno, t, esrcIndex,esrcIndex+1,et_Diff);
 	}
 
 	// Use this for initialization
@@ -194,8 +194,8 @@ public class view_MeshMorpher : MonoBehaviour {
 		//==========================================
 		if ( m_AnimateAutomatically ) {
 			
-			// t is this frame's share of one loop. For example, deltaTime 0.016 / 0.1 gives 0.16.
-			float t = (Time.deltaTime / m_OneLoopLength);
+			// timediff is this frame's share of one loop. For example, deltaTime 0.016 / 0.1 gives 0.16.
+			float timediff = (Time.deltaTime / m_OneLoopLength);
 			if(morpFlag){
 				morpFlag = false;
 				m_AutomaticTime = 0;
@@ -232,7 +232,7 @@ public class view_MeshMorpher : MonoBehaviour {
 				// Each transition runs for LimitTime (1.0). With m_OneLoopLength = 0.1 it advances
 				// 10 per second, so it takes about 0.1 s.
 				if ( m_AutomaticTime < LimitTime ) {	
-					m_AutomaticTime += t;
+					m_AutomaticTime += timediff;
 					if ( m_AutomaticTime >= LimitTime ) {
 						m_AutomaticTime = LimitTime;
 						// Chewing ping-pongs between states 2 and 3. Every 3 to 2 return counts
@@ -271,14 +271,14 @@ public class view_MeshMorpher : MonoBehaviour {
 	// まばたきに関する処理。
 	private void _FaceMabatakiBefore(float	nt)
 	{
-		float				ntiz;
+		float				diff_Time;
 		float				mabatakiPer;
 	
 		//  モードによって、目の開き具合を変更させます
 		if ( dwMabatakiTime < nt ) {
-				ntiz	= 0;
+				diff_Time	= 0;
 		}else{
-				ntiz	= dwMabatakiTime - nt;
+				diff_Time	= dwMabatakiTime - nt;
 		}
 		
 		switch ( MabatakiMode ) {
@@ -289,7 +289,7 @@ public class view_MeshMorpher : MonoBehaviour {
 			//  閉眼
 		case 1:
 			// アクセラ＋リニア
-		mabatakiPer =((EyeOpenMax - EyeOpenMin) - ((EyeOpenMax - EyeOpenMin) * (1.0f - ntiz/dwMabatakiSpeed))) + EyeOpenMin;
+		mabatakiPer =((EyeOpenMax - EyeOpenMin) - ((EyeOpenMax - EyeOpenMin) * (1.0f - diff_Time/dwMabatakiSpeed))) + EyeOpenMin;
 			if(mabatakiPer < EyeOpenMin) {
 				mabatakiPer	= EyeOpenMin;
 			} else if(mabatakiPer > EyeOpenMax) {
@@ -299,7 +299,7 @@ public class view_MeshMorpher : MonoBehaviour {
 			//  開眼
 		default:
 			// アクセラ＋リニア
-		mabatakiPer = (EyeOpenMax - EyeOpenMin) * (1.0f - ntiz/dwMabatakiSpeed) + EyeOpenMin;
+		mabatakiPer = (EyeOpenMax - EyeOpenMin) * (1.0f - diff_Time/dwMabatakiSpeed) + EyeOpenMin;
 			if(mabatakiPer < EyeOpenMin) {
 				mabatakiPer	= EyeOpenMin;
 			} else if(mabatakiPer > EyeOpenMax) {
