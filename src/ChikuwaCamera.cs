@@ -89,8 +89,8 @@ public class ChikuwaCamera : MonoBehaviour
     Vector3 pakuGoalPos;
     Vector3 pakuStartPos;
 
-    Quaternion cccRote;
-    Vector3 cccPoint = Vector3.zero;
+    Quaternion chikuwa2Rot;
+    Vector3 chikuwa2Pos = Vector3.zero;
 
     Vector3 reset_targetPos = new Vector3(0, 0, 0);
 
@@ -107,7 +107,7 @@ public class ChikuwaCamera : MonoBehaviour
     void LateUpdate()
     {
         //移動が必要な情報
-        Vector2 temp_s = Vector2.zero;
+        Vector2 deltaPosition = Vector2.zero;
 
         // Captured before any reset so the pan delta later in the frame is point minus this value.
         b_point = point;
@@ -161,21 +161,21 @@ public class ChikuwaCamera : MonoBehaviour
 
 				if (touch0.phase == TouchPhase.Moved)
 				{   //1本目のタッチポイントが移動
-					Vector2[] vec2 = new Vector2[2];
-					vec2[0].x = touch0.position.x - touchBefore0.position.x;
-					vec2[0].y = touch0.position.y - touchBefore0.position.y;
+					Vector2[] touchVec = new Vector2[2];
+					touchVec[0].x = touch0.position.x - touchBefore0.position.x;
+					touchVec[0].y = touch0.position.y - touchBefore0.position.y;
 
-					vec2[1].x = touch1.position.x - touchBefore1.position.x;
-					vec2[1].y = touch1.position.y - touchBefore1.position.y;
+					touchVec[1].x = touch1.position.x - touchBefore1.position.x;
+					touchVec[1].y = touch1.position.y - touchBefore1.position.y;
 
-					vec2[0].Normalize();
-					vec2[1].Normalize();
+					touchVec[0].Normalize();
+					touchVec[1].Normalize();
 
 					// A dot product above 0.5 means both fingers move within about 60 degrees of
 					// each other, so a pinch or opposed drag is ignored.
-					float seki = Vector2.Dot(vec2[0], vec2[1]);
+					float dot = Vector2.Dot(touchVec[0], touchVec[1]);
 
-					if(seki > 0.5)
+					if(dot > 0.5)
 					{//両方のタッチポイントが移動
 						//移動情報にタッチの移動先を追加
 						moveObject.chikuwaT = 1f;
@@ -208,7 +208,7 @@ public class ChikuwaCamera : MonoBehaviour
 				{
 					touch0 = Input.GetTouch(0);
 					//1本目のタッチポイントの移動量
-					temp_s = touch0.deltaPosition;
+					deltaPosition = touch0.deltaPosition;
 				}
 
 			}
@@ -341,8 +341,8 @@ public class ChikuwaCamera : MonoBehaviour
 
                 lastPos = transform.position;
 
-                cccPoint = chikuwa2.transform.position;
-                cccRote = chikuwa2.transform.rotation;
+                chikuwa2Pos = chikuwa2.transform.position;
+                chikuwa2Rot = chikuwa2.transform.rotation;
 
                 pakuFlag = 1;
                 chikuwa2.active = true;
@@ -356,8 +356,8 @@ public class ChikuwaCamera : MonoBehaviour
                     targetPos = new Vector3(0, -200 * Time.deltaTime, 0);
                     look_target.transform.position += targetPos;
 
-                    chikuwa2.transform.position = cccPoint;
-                    chikuwa2.transform.rotation = cccRote;
+                    chikuwa2.transform.position = chikuwa2Pos;
+                    chikuwa2.transform.rotation = chikuwa2Rot;
                     //その先座標が-30になった時にしていが切り替わる
                     if (look_target.transform.position.y < -30)
                     {
@@ -372,20 +372,20 @@ public class ChikuwaCamera : MonoBehaviour
 
                     // Stored before chikuwa2 is moved below, so the next pakuFlag 1 phase restores
                     // this pose.
-                    cccPoint = chikuwa2.transform.position;
-                    cccRote = chikuwa2.transform.rotation;
+                    chikuwa2Pos = chikuwa2.transform.position;
+                    chikuwa2Rot = chikuwa2.transform.rotation;
 
                     //移動先選択処理============================================================================
                     //真正面からの集約処理--------------------------------------------------------------------
 
                     //キャラクターの上下左右取得------
                     Matrix4x4 ChikuwaMatrix = chikuwa3.transform.worldToLocalMatrix;
-                    Vector3 vx = new Vector3(ChikuwaMatrix.m00, ChikuwaMatrix.m01, ChikuwaMatrix.m02).normalized;
-                    Vector3 vy = new Vector3(ChikuwaMatrix.m10, ChikuwaMatrix.m11, ChikuwaMatrix.m12).normalized;
-                    Vector3 vz = new Vector3(ChikuwaMatrix.m20, ChikuwaMatrix.m21, ChikuwaMatrix.m22).normalized;
+                    Vector3 localX = new Vector3(ChikuwaMatrix.m00, ChikuwaMatrix.m01, ChikuwaMatrix.m02).normalized;
+                    Vector3 localY = new Vector3(ChikuwaMatrix.m10, ChikuwaMatrix.m11, ChikuwaMatrix.m12).normalized;
+                    Vector3 localZ = new Vector3(ChikuwaMatrix.m20, ChikuwaMatrix.m21, ChikuwaMatrix.m22).normalized;
                     //------------------------------
 
-                    chikuwa2.transform.position = (vx * 1.00f) + (vy * 1.00f) + (vz * 1.00f);
+                    chikuwa2.transform.position = (localX * 1.00f) + (localY * 1.00f) + (localZ * 1.00f);
                     chikuwa2.transform.rotation = chikuwa3.transform.rotation;
 
                     chikuwaMoveValue = 0f;
@@ -393,14 +393,14 @@ public class ChikuwaCamera : MonoBehaviour
                     //ルックターゲット操作処理
                     look_target.transform.position = reset_targetPos;
 
-                    if (temp_s.x != 0 || temp_s.y != 0)
+                    if (deltaPosition.x != 0 || deltaPosition.y != 0)
                     {
                         // The +1 raises the target one unit each frame while the finger moves.
-                        targetPos += new Vector3((temp_s.x * Time.deltaTime) * 400, ((temp_s.y * Time.deltaTime) * 400) + 1, 0);
+                        targetPos += new Vector3((deltaPosition.x * Time.deltaTime) * 400, ((deltaPosition.y * Time.deltaTime) * 400) + 1, 0);
                         look_target.transform.position = targetPos;
 
                         // Faster swipes give larger negative values, capped at -0.1.
-                        chikuwaMoveValue = -0.05f * Time.deltaTime * (Mathf.Abs(temp_s.x) + Mathf.Abs(temp_s.y));
+                        chikuwaMoveValue = -0.05f * Time.deltaTime * (Mathf.Abs(deltaPosition.x) + Mathf.Abs(deltaPosition.y));
                         if (chikuwaMoveValue < -0.1f)
                         {
                             chikuwaMoveValue = -0.1f;
@@ -451,8 +451,8 @@ public class ChikuwaCamera : MonoBehaviour
 
         lastPos = reset_targetPos;
 
-        cccPoint = chikuwa2.transform.position;
-        cccRote = chikuwa2.transform.rotation;
+        chikuwa2Pos = chikuwa2.transform.position;
+        chikuwa2Rot = chikuwa2.transform.rotation;
     }
 
     //呼び出されるとZ軸回転＋Y軸回転を行った後のXベクトルを取ってくる

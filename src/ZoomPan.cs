@@ -122,9 +122,9 @@ public class ZoomPan : MonoBehaviour
 					touchVec[1].x = t1.position.x - t0.position.x;
 					touchVec[1].y = t1.position.y - t0.position.y;
 					
-					float mag0 = getLengthVector2(touchVec[0]);
-					float mag1 = getLengthVector2(touchVec[1]);
-					// getLengthVector2 returns squared length, so this skips gaps under one pixel,
+					float mag0 = getSqrLengthVector2(touchVec[0]);
+					float mag1 = getSqrLengthVector2(touchVec[1]);
+					// getSqrLengthVector2 returns squared length, so this skips gaps under one pixel,
 					// where a single-pixel change would swing the zoom sharply.
 					if ((mag0 < 1.0f) || (mag1 < 1.0f)) {
 					} else {
@@ -277,7 +277,7 @@ public class ZoomPan : MonoBehaviour
 	
 	
 	//	２次元ベクトルの長さの二乗を求める
-	public float getLengthVector2(Vector2 v) {
+	public float getSqrLengthVector2(Vector2 v) {
 		// 2次元ベクトルの長さの二乗を計算 切り捨て誤差に注意
 		float lengthSQ = v.x * v.x + v.y * v.y;
 

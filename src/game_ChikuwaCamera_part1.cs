@@ -6,7 +6,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 	private float _DEG_TO_RAD = 0.017453f;
 	private float _RAD_TO_DEG = 57.29577f;
 	private Vector3 targetPos = new Vector3(0f,0f,0f); 
-	private Vector3 cccPoint = Vector3.zero;	
+	private Vector3 chikuwa2Pos = Vector3.zero;	
 	public GameObject look_target;
 	public GameObject chikuwa_target;
 	public GameObject chikuwa2;
@@ -22,7 +22,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 	private Vector3 reset_targetPos = new Vector3(0f,0f,0f);
 	private Vector3 lastPos;
 	private int pakuFlag;
-	private Quaternion cccRote;
+	private Quaternion chikuwa2Rot;
 	private Touch touchBefore0;
 	private Touch touchBefore1;
 	public static Vector2 deltaPosition = Vector2.zero;
@@ -685,8 +685,8 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 					
 					lastPos = transform.position;
 					
-					cccPoint = chikuwa2.transform.position;
-					cccRote = chikuwa2.transform.rotation;
+					chikuwa2Pos = chikuwa2.transform.position;
+					chikuwa2Rot = chikuwa2.transform.rotation;
 					
 					pakuFlag = 1;
 					chikuwa2.active = true;
@@ -703,8 +703,8 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 						look_target.transform.position += targetPos;
 						
 						
-						chikuwa2.transform.position = cccPoint;
-						chikuwa2.transform.rotation = cccRote;
+						chikuwa2.transform.position = chikuwa2Pos;
+						chikuwa2.transform.rotation = chikuwa2Rot;
 						
 						if(look_target.transform.position.y < -30f)
 						{
@@ -729,8 +729,8 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 							banana.active = true;
 						}
 						
-						cccPoint = chikuwa2.transform.position;
-						cccRote = chikuwa2.transform.rotation;
+						chikuwa2Pos = chikuwa2.transform.position;
+						chikuwa2Rot = chikuwa2.transform.rotation;
 						// The rows of worldToLocalMatrix hold chikuwa3's axes, divided by scale;
 						// normalizing them and summing puts chikuwa2 one unit along each of its
 						// axes from the world origin.
@@ -837,8 +837,8 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 		
 		lastPos = reset_targetPos;
 		
-		cccPoint = chikuwa2.transform.position;
-		cccRote = chikuwa2.transform.rotation;
+		chikuwa2Pos = chikuwa2.transform.position;
+		chikuwa2Rot = chikuwa2.transform.rotation;
 		
 		stageMainNo = 0;
 		
