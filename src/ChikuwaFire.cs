@@ -18,24 +18,24 @@ public class ChikuwaFire : MonoBehaviour
     Vector3 attackPos = new Vector3(0f, 0f, 0f);
 
     public HeadLookController headLook; //首
-    bool shutFlag;      //発射フラグ
+    bool shotFlag;      //発射フラグ
     bool hammerFlag;    //ハンマー用フラグ
 
     float ctime;    //発射判定用タイム
 
-    int nonTammerCount;
+    int nonHammerCount;
 
     void Start()
     {
         defPos = transform.position;
         defRot = transform.rotation;
 
-        shutFlag = false;
+        shotFlag = false;
         hammerFlag = false;
 
         ctime = 0;
 
-        nonTammerCount = 0;
+        nonHammerCount = 0;
     }
 
     void Update()
@@ -52,12 +52,12 @@ public class ChikuwaFire : MonoBehaviour
 
                 // After more than 10 plain shots the hammer chance rises from 1 in 3 to 1 in 2;
                 // Range's upper bound is exclusive.
-                if (nonTammerCount > 10)
+                if (nonHammerCount > 10)
                 {
                     if (UnityEngine.Random.Range(0, 2) == 1)
                     {
                         hammerFlag = true;
-                        nonTammerCount = 0;
+                        nonHammerCount = 0;
                     }
                 }
                 else
@@ -65,13 +65,13 @@ public class ChikuwaFire : MonoBehaviour
                     if (UnityEngine.Random.Range(0, 3) == 1)
                     {
                         hammerFlag = true;
-                        nonTammerCount = 0;
+                        nonHammerCount = 0;
                     }
                 }
 
                 if (!hammerFlag)
                 {
-                    nonTammerCount++;
+                    nonHammerCount++;
                 }
 
                 // Aim point is a random x across the top 90% of the screen, 100 units deep.
@@ -85,13 +85,13 @@ public class ChikuwaFire : MonoBehaviour
                 defPos = new Vector3(UnityEngine.Random.Range(-4, 4), 2.8f, -9.3f);
                 defRot = transform.rotation;
 
-                shutFlag = true;
+                shotFlag = true;
             }
         }
 
-        if (shutFlag){
+        if (shotFlag){
             FireRocket(attackPos);
-            shutFlag = false;
+            shotFlag = false;
         }
     }
 

@@ -58,9 +58,9 @@ public class EatCountGUI : MonoBehaviour
 	private int frame = 0;
 	private float frameRate = 0;
 	private float start_time;
-	public static string debug_str = "";
-	public static string debug_str_before = "";
-	public static string debug_str2 = "";
+	public static string stroke_dir = "";
+	public static string stroke_dir_before = "";
+	public static string roop_stroke_dir = "";
 	public static int playMode = 0;
 	private Texture2D dummyTex;
 	public static bool gameStartFlag = false;
@@ -645,7 +645,7 @@ public class EatCountGUI : MonoBehaviour
 				{
 
 					case 0:
-						if ((debug_str == "up") || (debug_str == "down"))
+						if ((stroke_dir == "up") || (stroke_dir == "down"))
 						{
 							sp_flag = true;
 							// sp_kosu_count adds up the seconds the matching input is held while
@@ -680,7 +680,7 @@ public class EatCountGUI : MonoBehaviour
 
 						break;
 					case 1:
-						if ((debug_str == "right") || (debug_str == "left"))
+						if ((stroke_dir == "right") || (stroke_dir == "left"))
 						{
 							sp_flag = true;
 							if (Event.current.type == EventType.Repaint) sp_kosu_count += Time.deltaTime;
@@ -769,7 +769,7 @@ public class EatCountGUI : MonoBehaviour
 						GUI.Label(new Rect(img_x, img_y, img_w, img_h), dummyTex, buttonStyle);
 						break;
 					case 4:
-						if ((debug_str == "upright") || (debug_str == "downleft"))
+						if ((stroke_dir == "upright") || (stroke_dir == "downleft"))
 						{
 							sp_flag = true;
 							if (Event.current.type == EventType.Repaint) sp_kosu_count += Time.deltaTime;
@@ -801,7 +801,7 @@ public class EatCountGUI : MonoBehaviour
 						GUI.Label(new Rect(img_x, img_y, img_w, img_h), dummyTex, buttonStyle);
 						break;
 					case 5:
-						if ((debug_str == "upleft") || (debug_str == "downright"))
+						if ((stroke_dir == "upleft") || (stroke_dir == "downright"))
 						{
 							sp_flag = true;
 							if (Event.current.type == EventType.Repaint) sp_kosu_count += Time.deltaTime;
@@ -836,7 +836,7 @@ public class EatCountGUI : MonoBehaviour
 						GUI.Label(new Rect(img_x, img_y, img_w, img_h), dummyTex, buttonStyle);
 						break;
 					case 6:
-						if (debug_str == "renzoku")
+						if (stroke_dir == "renzoku")
 						{
 							sp_flag = true;
 							if (Event.current.type == EventType.Repaint) sp_kosu_count += Time.deltaTime;

@@ -54,8 +54,8 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 		{
 			if(touchCount == 1)
 			{
-				EatCountGUI.debug_str_before = EatCountGUI.debug_str;
-				EatCountGUI.debug_str = string.Empty;
+				EatCountGUI.stroke_dir_before = EatCountGUI.stroke_dir;
+				EatCountGUI.stroke_dir = string.Empty;
 				
 				touch0 = Input.GetTouch(0);
 				if(touch0.phase == TouchPhase.Began){touchBefore0 = touch0;}
@@ -75,7 +75,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 						{//左
 							if(touchBefore0.position.x - touch0.position.x > 0f)
 							{
-								EatCountGUI.debug_str2 = "left";
+								EatCountGUI.roop_stroke_dir = "left";
 								EatCountGUI.step_stroke += moveDistance * Time.deltaTime;
 								
 								// The first stroke only seeds the sequence; a repeat of the last
@@ -97,7 +97,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 											if(en_way[en_count-1] == 1)
 											{
 												en_count = 0;
-												EatCountGUI.debug_str2 = string.Empty;
+												EatCountGUI.roop_stroke_dir = string.Empty;
 												EatCountGUI.roop_right_flag = false;
 												EatCountGUI.roop_left_flag = false;
 											}
@@ -116,14 +116,14 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 											if(en_way[en_count-1] == 1)
 											{
 												en_count = 0;
-												EatCountGUI.debug_str2 = string.Empty;
+												EatCountGUI.roop_stroke_dir = string.Empty;
 												EatCountGUI.roop_right_flag = false;
 												EatCountGUI.roop_left_flag = false;
 											}
 											else if(en_way[en_count-2] == 3)
 											{
 												en_count = 0;
-												EatCountGUI.debug_str2 = string.Empty;
+												EatCountGUI.roop_stroke_dir = string.Empty;
 												EatCountGUI.roop_right_flag = false;
 												EatCountGUI.roop_left_flag = false;
 											}
@@ -136,7 +136,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 											if(en_way[en_count-1] == 1)
 											{
 												en_count = 0;
-												EatCountGUI.debug_str2 = string.Empty;
+												EatCountGUI.roop_stroke_dir = string.Empty;
 												EatCountGUI.roop_right_flag = false;
 												EatCountGUI.roop_left_flag = false;
 											}
@@ -156,7 +156,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 							}
 							else
 							{
-								EatCountGUI.debug_str2 = "right";
+								EatCountGUI.roop_stroke_dir = "right";
 								EatCountGUI.step_stroke += moveDistance * Time.deltaTime;
 								//右
 								if(en_count == 0)
@@ -172,7 +172,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 											if(en_way[en_count-1] == 3)
 											{
 												en_count = 0;
-												EatCountGUI.debug_str2 = string.Empty;
+												EatCountGUI.roop_stroke_dir = string.Empty;
 												EatCountGUI.roop_right_flag = false;
 												EatCountGUI.roop_left_flag = false;
 											}
@@ -187,14 +187,14 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 											if(en_way[en_count-1] == 3)
 											{
 												en_count = 0;
-												EatCountGUI.debug_str2 = string.Empty;
+												EatCountGUI.roop_stroke_dir = string.Empty;
 												EatCountGUI.roop_right_flag = false;
 												EatCountGUI.roop_left_flag = false;
 											}
 											else if(en_way[en_count-2] == 1)
 											{
 												en_count = 0;
-												EatCountGUI.debug_str2 = string.Empty;
+												EatCountGUI.roop_stroke_dir = string.Empty;
 												EatCountGUI.roop_right_flag = false;
 												EatCountGUI.roop_left_flag = false;
 											}
@@ -207,7 +207,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 											if(en_way[en_count-1] == 3)
 											{
 												en_count = 0;
-												EatCountGUI.debug_str2 = string.Empty;
+												EatCountGUI.roop_stroke_dir = string.Empty;
 												EatCountGUI.roop_right_flag = false;
 												EatCountGUI.roop_left_flag = false;
 											}
@@ -225,7 +225,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 						{//下
 							if(touchBefore0.position.y - touch0.position.y > 0f)
 							{
-								EatCountGUI.debug_str2 = "down";
+								EatCountGUI.roop_stroke_dir = "down";
 								EatCountGUI.step_stroke += moveDistance * Time.deltaTime;
 								if(en_count == 0)
 								{
@@ -240,7 +240,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 											if(en_way[en_count-1] == 0)
 											{
 												en_count = 0;
-												EatCountGUI.debug_str2 = string.Empty;
+												EatCountGUI.roop_stroke_dir = string.Empty;
 												EatCountGUI.roop_right_flag = false;
 												EatCountGUI.roop_left_flag = false;
 											}
@@ -255,14 +255,14 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 											if(en_way[en_count-1] == 0)
 											{
 												en_count = 0;
-												EatCountGUI.debug_str2 = string.Empty;
+												EatCountGUI.roop_stroke_dir = string.Empty;
 												EatCountGUI.roop_right_flag = false;
 												EatCountGUI.roop_left_flag = false;
 											}
 											else if(en_way[en_count-2] == 2)
 											{
 												en_count = 0;
-												EatCountGUI.debug_str2 = string.Empty;
+												EatCountGUI.roop_stroke_dir = string.Empty;
 												EatCountGUI.roop_right_flag = false;
 												EatCountGUI.roop_left_flag = false;
 											}
@@ -275,7 +275,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 											if(en_way[en_count-1] == 0)
 											{
 												en_count = 0;
-												EatCountGUI.debug_str2 = string.Empty;
+												EatCountGUI.roop_stroke_dir = string.Empty;
 												EatCountGUI.roop_right_flag = false;
 												EatCountGUI.roop_left_flag = false;
 											}
@@ -290,7 +290,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 							}
 							else
 							{
-								EatCountGUI.debug_str2 = "up";
+								EatCountGUI.roop_stroke_dir = "up";
 								EatCountGUI.step_stroke += moveDistance * Time.deltaTime;
 								//上
 								if(en_count == 0)
@@ -306,7 +306,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 											if(en_way[en_count-1] == 2)
 											{
 												en_count = 0;
-												EatCountGUI.debug_str2 = string.Empty;
+												EatCountGUI.roop_stroke_dir = string.Empty;
 												EatCountGUI.roop_right_flag = false;
 												EatCountGUI.roop_left_flag = false;
 											}
@@ -321,14 +321,14 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 											if(en_way[en_count-1] == 2)
 											{
 												en_count = 0;
-												EatCountGUI.debug_str2 = string.Empty;
+												EatCountGUI.roop_stroke_dir = string.Empty;
 												EatCountGUI.roop_right_flag = false;
 												EatCountGUI.roop_left_flag = false;
 											}
 											else if(en_way[en_count-2] == 0)
 											{
 												en_count = 0;
-												EatCountGUI.debug_str2 = string.Empty;
+												EatCountGUI.roop_stroke_dir = string.Empty;
 												EatCountGUI.roop_right_flag = false;
 												EatCountGUI.roop_left_flag = false;
 											}
@@ -341,7 +341,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 											if(en_way[en_count-1] == 2)
 											{
 												en_count = 0;
-												EatCountGUI.debug_str2 = string.Empty;
+												EatCountGUI.roop_stroke_dir = string.Empty;
 												EatCountGUI.roop_right_flag = false;
 												EatCountGUI.roop_left_flag = false;
 											}
@@ -360,7 +360,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 						
 						if(EatCountGUI.spGameModeFlag)
 						{
-							if(touchCount == 0){EatCountGUI.debug_str2 = string.Empty;}
+							if(touchCount == 0){EatCountGUI.roop_stroke_dir = string.Empty;}
 							// After four accepted entries en_count is 4, which marks one full
 							// circle; mode 2 counts only circles with the right flag and mode 3
 							// only those with the left flag. The third circle calls eat_reset.
@@ -395,7 +395,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 							// A frame with no direction (a reset, or an equal-axis move) also
 							// clears the loop state, so a circle must be drawn without such a
 							// break.
-							if(EatCountGUI.debug_str2 == string.Empty)
+							if(EatCountGUI.roop_stroke_dir == string.Empty)
 							{
 								EatCountGUI.roop_right_flag = false;
 								EatCountGUI.roop_left_flag = false;
@@ -419,7 +419,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 									if(touchBefore0.position.x - touch0.position.x < 0f)
 									{
 										//右
-										if(EatCountGUI.debug_str_before == "left")
+										if(EatCountGUI.stroke_dir_before == "left")
 										{
 											if(EatCountGUI.spGameModeNo == 1)
 											{
@@ -431,13 +431,13 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 												}
 											}
 										}
-										EatCountGUI.debug_str = "right";
+										EatCountGUI.stroke_dir = "right";
 										EatCountGUI.step_stroke += moveDistance * Time.deltaTime;
 									}
 									else
 									{
 										//左
-										if(EatCountGUI.debug_str_before == "right")
+										if(EatCountGUI.stroke_dir_before == "right")
 										{
 											if(EatCountGUI.spGameModeNo == 1)
 											{
@@ -449,7 +449,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 												}
 											}
 										}
-										EatCountGUI.debug_str = "left";
+										EatCountGUI.stroke_dir = "left";
 										EatCountGUI.step_stroke += moveDistance * Time.deltaTime;
 									}
 								}
@@ -458,7 +458,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 									if(touchBefore0.position.y - touch0.position.y < 0f)
 									{
 										//上
-										if(EatCountGUI.debug_str_before == "down")
+										if(EatCountGUI.stroke_dir_before == "down")
 										{
 											if(EatCountGUI.spGameModeNo == 0)
 											{
@@ -470,13 +470,13 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 												}
 											}
 										}
-										EatCountGUI.debug_str = "up";
+										EatCountGUI.stroke_dir = "up";
 										EatCountGUI.step_stroke += moveDistance * Time.deltaTime;
 									}
 									else
 									{
 										//下
-										if(EatCountGUI.debug_str_before == "up")
+										if(EatCountGUI.stroke_dir_before == "up")
 										{
 											if(EatCountGUI.spGameModeNo == 0)
 											{
@@ -488,7 +488,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 												}
 											}
 										}
-										EatCountGUI.debug_str = "down";
+										EatCountGUI.stroke_dir = "down";
 										EatCountGUI.step_stroke += moveDistance * Time.deltaTime;
 									}
 								}
@@ -505,12 +505,12 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 								float moveDistance = Vector2.Distance(touchBefore0.position,touch0.position);
 								
 								// Diagonal modes need both axes to move the same way; a purely
-								// horizontal or vertical frame leaves debug_str empty, so the next
+								// horizontal or vertical frame leaves stroke_dir empty, so the next
 								// diagonal reversal does not count.
 								if(touch0.position.x > touchBefore0.position.x && touch0.position.y > touchBefore0.position.y)
 								{
 									//右上
-									if(EatCountGUI.debug_str_before == "downleft")
+									if(EatCountGUI.stroke_dir_before == "downleft")
 									{
 										EatCountGUI.move_rightleft_updown = 2;
 										EatCountGUI.step_clear_count++;
@@ -520,13 +520,13 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 											eat_reset();
 										}
 									}
-									EatCountGUI.debug_str = "upright";
+									EatCountGUI.stroke_dir = "upright";
 									EatCountGUI.step_stroke += moveDistance * Time.deltaTime;
 								}
 								else if(touch0.position.x < touchBefore0.position.x && touch0.position.y < touchBefore0.position.y)
 								{
 									//左下
-									if(EatCountGUI.debug_str_before == "upright")
+									if(EatCountGUI.stroke_dir_before == "upright")
 									{
 										EatCountGUI.move_rightleft_updown = 2;
 										EatCountGUI.step_clear_count++;
@@ -535,7 +535,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 											eat_reset();
 										}
 									}
-									EatCountGUI.debug_str = "downleft";
+									EatCountGUI.stroke_dir = "downleft";
 									EatCountGUI.step_stroke += moveDistance * Time.deltaTime;
 								}
 							}
@@ -553,7 +553,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 								if(touch0.position.x < touchBefore0.position.x && touch0.position.y > touchBefore0.position.y)
 								{
 									//左上
-									if(EatCountGUI.debug_str_before == "downright")
+									if(EatCountGUI.stroke_dir_before == "downright")
 									{
 										EatCountGUI.move_rightleft_updown = 2;
 										EatCountGUI.step_clear_count++;
@@ -562,13 +562,13 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 											eat_reset();
 										}
 									}
-									EatCountGUI.debug_str = "upleft";
+									EatCountGUI.stroke_dir = "upleft";
 									EatCountGUI.step_stroke += moveDistance * Time.deltaTime;
 								}
 								else if(touch0.position.x > touchBefore0.position.x && touch0.position.y < touchBefore0.position.y)
 								{
 									//右下
-									if(EatCountGUI.debug_str_before == "upleft")
+									if(EatCountGUI.stroke_dir_before == "upleft")
 									{
 										EatCountGUI.move_rightleft_updown = 2;
 										EatCountGUI.step_clear_count++;
@@ -577,7 +577,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 											eat_reset();
 										}
 									}
-									EatCountGUI.debug_str = "downright";
+									EatCountGUI.stroke_dir = "downright";
 									EatCountGUI.step_stroke += moveDistance * Time.deltaTime;
 								}
 							}
@@ -598,7 +598,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 								{
 									eat_reset();
 								}
-								EatCountGUI.debug_str = "renzoku";
+								EatCountGUI.stroke_dir = "renzoku";
 								EatCountGUI.step_stroke += moveDistance * Time.deltaTime;
 							}
 						}
@@ -758,7 +758,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 							}
 							else if(EatCountGUI.spGameModeNo == 2)
 							{
-								if(EatCountGUI.sp_flag || EatCountGUI.debug_str2 == "right")
+								if(EatCountGUI.sp_flag || EatCountGUI.roop_stroke_dir == "right")
 								{
 									if(deltaPosition.x != 0 || deltaPosition.y != 0)
 									{
@@ -776,7 +776,7 @@ public class game_ChikuwaCamera_part1 : MonoBehaviour
 							}
 							else if(EatCountGUI.spGameModeNo == 3)
 							{
-								if(EatCountGUI.sp_flag || EatCountGUI.debug_str2 == "left")
+								if(EatCountGUI.sp_flag || EatCountGUI.roop_stroke_dir == "left")
 								{
 									if(deltaPosition.x != 0 || deltaPosition.y != 0)
 									{
