@@ -107,7 +107,6 @@ public class game_lookAt2 : MonoBehaviour
 	}
 
 
-    //------追加---------------
     public void ChangeTarget(Transform t)
     {
         // LateUpdate reads target every frame, so it must not be null.

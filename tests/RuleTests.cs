@@ -2,7 +2,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// The rules that the jobs rest on, through the player's scenes and commands.
+// The rules that the game's parts rest on, through the player's scenes and commands.
 public class RuleTests
 {
 	// A counter-clockwise (left) and a clockwise (right) loop of four strokes, 600 pixels a side.

@@ -1,8 +1,8 @@
 using System.Linq;
 using Xunit;
 
-// One test a job of ../shared/JOBS.md, each through the player's scene and commands.
-public class JobTests
+// One test for each part of the game, each through the player's scene and commands.
+public class FeatureTests
 {
 	// Rubbing left and right in one touch, twelve strokes of 500 pixels.
 	const string Rub = "drag 100 500 600 500 100 500 600 500 100 500 600 500 100 500 600 500 100 500 600 500 100 500 600 500 100 500 10; ";
