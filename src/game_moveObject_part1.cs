@@ -22,9 +22,9 @@ public class game_moveObject_part1 : MonoBehaviour
     bool audio_a_start_flag;
     bool audio_b_start_flag;
     bool motion_a_to_b_flag;
-    private Vector3 resWPos = new Vector3(0.0f, 0.0f, 0.0f);
+    private Vector3 resPos = new Vector3(0.0f, 0.0f, 0.0f);
     private Vector3 targetPos = new Vector3(0.0f, 0.0f, 0.0f);
-    private Quaternion worldRot = new Quaternion(0, 0, 0, 0);
+    private Quaternion resRot = new Quaternion(0, 0, 0, 0);
     public static float tiltPosY;
     public static float chikuwaT;
     private float audio_c_volume = 1.0f;
@@ -38,8 +38,8 @@ public class game_moveObject_part1 : MonoBehaviour
     {
         ikResetFlag = false;
         // Rest pose used to put the treat back on reset.
-        resWPos = chikuwa.transform.localPosition;
-        worldRot = chikuwa.transform.localRotation;
+        resPos = chikuwa.transform.localPosition;
+        resRot = chikuwa.transform.localRotation;
         TotalPosY = 0.0f;
         motion_a_to_b_flag = false;
     }
@@ -105,8 +105,8 @@ public class game_moveObject_part1 : MonoBehaviour
                 audio_b_start_flag = true;
             }
             
-            chikuwa.transform.localPosition = resWPos;
-            chikuwa.transform.localRotation = worldRot;
+            chikuwa.transform.localPosition = resPos;
+            chikuwa.transform.localRotation = resRot;
             TotalPosY = 0.0f;
 
             audio_a_start_flag = false;
@@ -169,23 +169,21 @@ public class game_moveObject_part1 : MonoBehaviour
         if ((game_ChikuwaCamera_part1.mainCase == 1) && (move_stop_flag == false))
         {
             Matrix4x4 matrix = chikuwa.transform.worldToLocalMatrix;
-            Vector3 zdir;
             // The second row of worldToLocalMatrix is the treat's local Y axis in world space
             // divided by its scale. Normalizing removes the scale.
-            Vector3 zVector3 = new Vector3(matrix.m10, matrix.m11, matrix.m12);
-            zdir = zVector3.normalized;
+            Vector3 ydir = new Vector3(matrix.m10, matrix.m11, matrix.m12).normalized;
 
             targetPos = chikuwa.transform.position;
             tiltPosY = game_ChikuwaCamera_part1.chikuwaMoveValue;
 
             // TotalPosY is the net push. A step that would bring it to zero or below is undone, so
             // the treat never moves back past its start. Example: tiltPosY -0.1 pushes 0.1 along
-            // zdir, while +0.1 from rest is undone.
+            // ydir, while +0.1 from rest is undone.
             TotalPosY -= tiltPosY;
             
             if (TotalPosY > 0)
             {
-                targetPos -= tiltPosY * zdir;
+                targetPos -= tiltPosY * ydir;
             }
             else
             {

@@ -20,8 +20,8 @@ public class moveObject : MonoBehaviour
     public GameObject audio_c;
 
     bool motion_a_to_b_flag;
-    private Vector3 resWPos = new Vector3(0.0f, 0.0f, 0.0f);
-    private Quaternion worldRot = new Quaternion(0, 0, 0, 0);
+    private Vector3 resPos = new Vector3(0.0f, 0.0f, 0.0f);
+    private Quaternion resRot = new Quaternion(0, 0, 0, 0);
     public static float chikuwaT;
     public static int chikuwaMode;
     public static bool ikResetFlag;
@@ -32,8 +32,8 @@ public class moveObject : MonoBehaviour
     {
         ikResetFlag = false;
         // Rest pose used to put the treat back after each bite.
-        resWPos = chikuwa.transform.localPosition;
-        worldRot = chikuwa.transform.localRotation;
+        resPos = chikuwa.transform.localPosition;
+        resRot = chikuwa.transform.localRotation;
         TotalPosY = 0.0f;
         motion_a_to_b_flag = false;
     }
@@ -47,8 +47,8 @@ public class moveObject : MonoBehaviour
             ikResetFlag = false;
             audio_b.audio.Play();
 
-            chikuwa.transform.localPosition = resWPos;
-            chikuwa.transform.localRotation = worldRot;
+            chikuwa.transform.localPosition = resPos;
+            chikuwa.transform.localRotation = resRot;
             TotalPosY = 0.0f;
 
             ChikuwaCamera.mainCase = 2;
@@ -85,7 +85,7 @@ public class moveObject : MonoBehaviour
         {
             Matrix4x4 matrix = chikuwa.transform.worldToLocalMatrix;
             // The second row of worldToLocalMatrix is the treat's local Y axis in world space.
-            Vector3 zdir = new Vector3(matrix.m10, matrix.m11, matrix.m12).normalized;
+            Vector3 ydir = new Vector3(matrix.m10, matrix.m11, matrix.m12).normalized;
 
             Vector3 targetPos = chikuwa.transform.position;
             float tiltPosY = ChikuwaCamera.chikuwaMoveValue;
@@ -95,7 +95,7 @@ public class moveObject : MonoBehaviour
             TotalPosY -= tiltPosY;
             if (TotalPosY > 0)
             {
-                targetPos -= tiltPosY * zdir;
+                targetPos -= tiltPosY * ydir;
             }
             else
             {
