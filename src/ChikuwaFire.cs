@@ -40,7 +40,7 @@ public class ChikuwaFire : MonoBehaviour
 
     void Update()
     {
-        if (game_MeshMorpher.gamePlayMode == 1 && !game_MeshMorpher.damegaFlag)
+        if (game_MeshMorpher.gamePlayMode == 1 && !game_MeshMorpher.damegeFlag)
         {
 
             // A shot is fired every 0.5 seconds while play mode 1 runs and no damage is active.

@@ -16,8 +16,8 @@ public class SetRenderQueue2 : MonoBehaviour
     {
         for (int i = 0; i < 32; i++)
         {
-            this.emask[i] = 2863311530u;
-            this.omask[i] = 1431655765u;
+            this.emask[i] = 0xAAAAAAAAu;
+            this.omask[i] = 0x55555555u;
         }
 
         // With queues null, even the single queue value is skipped.

@@ -15,7 +15,7 @@ public class eatTargetMove : MonoBehaviour
 		if (game_MeshMorpher.gamePlayMode == 1)
 		{
 			moveX = 0;
-			if (game_MeshMorpher.damegaFlag == false)
+			if (game_MeshMorpher.damegeFlag == false)
 			{
 				// Mouse movement is scaled by deltaTime so the slide speed does not depend on
 				// frame rate; during damage the target stays still.

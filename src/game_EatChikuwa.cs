@@ -28,7 +28,7 @@ public class game_EatChikuwa : MonoBehaviour {
 	}
 	
 	void OnCollisionEnter ( Collision collisionInfo ) {
-		if ( game_MeshMorpher.damegaFlag == false ) {
+		if ( game_MeshMorpher.damegeFlag == false ) {
 			if ( collisionInfo.gameObject.transform.position.z < 5 ) {
 				// A layer 9 object is eaten: bite morph 1, one more count, and the object is
 				// destroyed. Anything else hurts and shows blood.
@@ -44,7 +44,7 @@ public class game_EatChikuwa : MonoBehaviour {
 					game_MeshMorpher.morpNo = 6;
 					game_moveobject.eatResetFlag = true;
 					game_MeshMorpher.morpFlag = true;
-					game_MeshMorpher.damegaFlag = true;
+					game_MeshMorpher.damegeFlag = true;
 					if ( blood ) {
 						blood.active = true;
 					}

@@ -44,7 +44,7 @@ public class game_MeshMorpher : MonoBehaviour {
 	private	int		ENo;				//	次のモーフナンバー
 	
 	
-	public	static	bool	damegaFlag = false;		//	ダメージを受けていれば true
+	public	static	bool	damegeFlag = false;		//	ダメージを受けていれば true
 	private	bool	damegeFlag2 = false;	//	ダメージを受けていれば true
 	private	float	damegeTime = 0;
 	
@@ -109,7 +109,7 @@ public class game_MeshMorpher : MonoBehaviour {
 		// EYE_Max is the lowest eye blend allowed. It eases toward its target at 10×deltaTime per
 		// frame. During damage the target is 1, which holds the eyes at the second mesh of the
 		// pair.
-		if ( damegaFlag ) {
+		if ( damegeFlag ) {
 			EYE_Max = Mathf.Lerp ( EYE_Max, 1.0f, Time.deltaTime * 10 );
 		} else if ( morpNo == 1 || morpNo == 4 || morpNo == 5 ) {
 			if ( peaceFlag ) {
@@ -158,7 +158,7 @@ public class game_MeshMorpher : MonoBehaviour {
 		
 		peaceFlag = false;
 		
-		damegaFlag = false;	
+		damegeFlag = false;	
 		damegeFlag2 = false;	
 		damegeTime = 0;	
 		mainRank = 0;
@@ -214,7 +214,7 @@ public class game_MeshMorpher : MonoBehaviour {
 		if ( gamePlayMode == 3 ) {
 			gamePlayMode = 0;
 			peaceFlag = false;
-			damegaFlag = false;	
+			damegeFlag = false;	
 			damegeFlag2 = false;	
 			damegeTime = 0;	
 			mainRank = 0;
@@ -230,8 +230,8 @@ public class game_MeshMorpher : MonoBehaviour {
 			if (m_AnimateAutomatically) SetMorph(SNo, ENo, 1, 1);
 		}
 		//	
-		if ( damegaFlag ) {
-			// damegeFlag2 makes the life loss and the hurt clip happen once per hit. damegaFlag
+		if ( damegeFlag ) {
+			// damegeFlag2 makes the life loss and the hurt clip happen once per hit. damegeFlag
 			// stays set until recovery and blocks new hits.
 			if ( damegeFlag2 == false ) {
 				zankiCount--;
@@ -278,7 +278,7 @@ public class game_MeshMorpher : MonoBehaviour {
 			
 			if ( damegeTime >= 2 ) {
 				damegeTime = 0;
-				damegaFlag = false;	
+				damegeFlag = false;	
 				damegeFlag2 = false;	
 				// Restores the mouth target that was saved when the damage began.
 				ENo = damege_before_No;
@@ -314,7 +314,7 @@ public class game_MeshMorpher : MonoBehaviour {
 				m_AutomaticTime = 0;
 				LimitTime = 1;
 				
-				if ( damegaFlag == false ) {
+				if ( damegeFlag == false ) {
 					switch ( morpNo ) {
 					case 0:
 						SNo = ENo;
@@ -327,7 +327,7 @@ public class game_MeshMorpher : MonoBehaviour {
 						break;
 	
 					case 1:
-						if ( damegaFlag == false ) {
+						if ( damegeFlag == false ) {
 							switch ( mainRank ) {
 							case 0:
 								a.CrossFade ( "p2" );
@@ -437,7 +437,7 @@ public class game_MeshMorpher : MonoBehaviour {
 				}
 			}
 			//	ポリゴン変形
-			if ( damegaFlag ) {
+			if ( damegeFlag ) {
 				// EL_Frame stays within 0..1. For example, 0.25 gives et 1.75 (eye pair 1–2)
 				// during damage and 0.75 (pair 0–1) otherwise.
 				SetMorph(SNo, ENo, m_AutomaticTime, 2 - EL_Frame );
