@@ -94,10 +94,6 @@ public class MeshMorpher : MonoBehaviour
 	/// </summary>
     public void SetMorph(int sno,int eno,float t,float et)
     {
-        //Fit the value (ranging from 0 to 1) to how many source meshes we have.
-        int srcIndex = (int)t;
-        srcIndex = Mathf.Clamp(srcIndex, 0, m_Meshes.Length-2);
-
 		// et is 1 - EL_Frame, in 0..1. The clamp to Length-2 keeps esrcIndex + 1 valid, so with
 		// two eye meshes esrcIndex is always 0.
 		int esrcIndex = (int)et;

@@ -95,10 +95,6 @@ public class game_MeshMorpher : MonoBehaviour {
 
     public void SetMorph(int sno, int eno, float t , float et)
     {
-		//	front mouth
-		int		srcIndex = (int)t;
-		srcIndex = Mathf.Clamp(srcIndex, 0, m_Meshes.Length - 2);
-			
 		//	eye	and	mouth
 		int		esrcIndex = (int)et;
 		// Keeps esrcIndex+1 a valid index. For example, et 1.7 with three eye meshes gives the pair 1

@@ -50,9 +50,6 @@ public class game_MeshMorpher_part1 : MonoBehaviour
     /// </summary>
     public void SetMorph(int sno, int eno, float t, float et)
     {
-        int srcIndex = (int)t;
-        srcIndex = Mathf.Clamp(srcIndex, 0, m_Meshes.Length - 2);
-
         int esrcIndex = (int)et;
         esrcIndex = Mathf.Clamp(esrcIndex, 0, eye_Meshes.Length - 2);
 
