@@ -300,11 +300,11 @@ public class MeshMorpher : MonoBehaviour
 			diff_Time = dwMabatakiTime - nt;
 		}
 
-        float n;
+        float mabatakiPer;
         switch (MabatakiMode)
         {
             case 0:
-            n = EyeOpenMax;
+            mabatakiPer = EyeOpenMax;
             break;
             case 1:
             float d = EyeOpenMax - EyeOpenMin;
@@ -319,7 +319,7 @@ public class MeshMorpher : MonoBehaviour
             {
                 m = EyeOpenMax;
             }
-            n = m;
+            mabatakiPer = m;
             break;
             case -1:
             default:
@@ -333,12 +333,12 @@ public class MeshMorpher : MonoBehaviour
             {
                 m2 = EyeOpenMax;
             }
-            n = m2;
+            mabatakiPer = m2;
             break;
         }
         if (bMabatakiFlags==0 || bMabatakiFlags==2)
         {
-            EL_Frame = n;
+            EL_Frame = mabatakiPer;
         }
     }
 

@@ -465,7 +465,7 @@ public class game_MeshMorpher : MonoBehaviour {
 			diff_Time = dwMabatakiTime - nt;
 		}
 	
-		float	fct;
+		float	mabatakiPer;
 		float	s;
 		float	fcl;
 		switch ( MabatakiMode ) {
@@ -480,11 +480,11 @@ public class game_MeshMorpher : MonoBehaviour {
 			if( fcl > EyeOpenMax ) {
 				fcl = EyeOpenMax;	
 			}
-			fct = fcl;
+			mabatakiPer = fcl;
 			break;
 			
 		case 0 :
-			fct = EyeOpenMax;
+			mabatakiPer = EyeOpenMax;
 			break;
 			
 		case 1 :
@@ -496,12 +496,12 @@ public class game_MeshMorpher : MonoBehaviour {
 			if( fcl > EyeOpenMax ) {
 				fcl = EyeOpenMax;	
 			}
-			fct = fcl;
+			mabatakiPer = fcl;
 			break;
 		}
 		
 		if( bMabatakiFlags == 0 || bMabatakiFlags == 2 ) {	//		普通の時 または 次の表情になる時
-			EL_Frame = fct;
+			EL_Frame = mabatakiPer;
 		}
 	}
 	/// <summary>

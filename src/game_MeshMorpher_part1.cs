@@ -352,13 +352,13 @@ public class game_MeshMorpher_part1 : MonoBehaviour
             diff_Time = dwMabatakiTime - nt;
         }
 
-        float frame;
+        float mabatakiPer;
         // Mode 0 runs first and sets dwMabatakiSpeed before modes 1 and -1 divide by it.
         switch (MabatakiMode)
         {
             case 0: //カウンタを減らして目を開けるモード
                 {
-                    frame = EyeOpenMax;
+                    mabatakiPer = EyeOpenMax;
                 }
                 break;
             // Closing: diff_Time / speed falls from 1 to 0, so openness goes from EyeOpenMax down to
@@ -376,7 +376,7 @@ public class game_MeshMorpher_part1 : MonoBehaviour
                     {
                         v = EyeOpenMax;
                     }
-                    frame = v;
+                    mabatakiPer = v;
                 }
                 break;
             // Opening: the mirror of case 1, rising from EyeOpenMin to EyeOpenMax.
@@ -394,7 +394,7 @@ public class game_MeshMorpher_part1 : MonoBehaviour
                     {
                         v = EyeOpenMax;
                     }
-                    frame = v;
+                    mabatakiPer = v;
                 }
                 break;
         }
@@ -402,7 +402,7 @@ public class game_MeshMorpher_part1 : MonoBehaviour
         // Any other flag value keeps the last openness.
         if ((bMabatakiFlags == 0) || (bMabatakiFlags == 2))
         {
-            EL_Frame = frame;
+            EL_Frame = mabatakiPer;
         }
     }
 
