@@ -9,10 +9,10 @@ public class SetRenderQueue_GetChild : MonoBehaviour
 		Renderer[] children;
 		children = gameObject.GetComponentsInChildren<Renderer>();
 		foreach(Renderer child in children){
-			MeshRenderer childs;
+			MeshRenderer meshRenderer;
 			// Every Renderer under this object must be a MeshRenderer, or this cast throws.
-			childs = (MeshRenderer)child;
-			var gameMaterials = childs.materials;
+			meshRenderer = (MeshRenderer)child;
+			var gameMaterials = meshRenderer.materials;
 			foreach(Material mat in gameMaterials){
 				mat.renderQueue = 3000;
 			}
