@@ -293,8 +293,8 @@ public class ChikuwaCamera : MonoBehaviour
         //z座標を指定します（移動制限もかけるならここ）
         if ( TPoint.x > 20 )
         {
-            // The step is negative here, so point moves back by the overshoot and the next frame's delta
-            // does not carry it past the limit again.
+            // The step is negative here, so point moves back by the overshoot and the next frame's
+            // delta does not carry it past the limit again.
             point.x += 20 - TPoint.x;
 
             TPoint.x = 20;
